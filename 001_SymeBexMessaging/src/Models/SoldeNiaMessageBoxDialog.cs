@@ -1,0 +1,33 @@
+namespace SymeBex.Messaging.Models
+{
+    using SymeBex.Messaging.Interfaces;
+    using System;
+    using System.Windows;
+
+    /// <summary>
+    /// SymeBex.Messaging.Models.SoldeNiaMessageBoxDialog
+    /// </summary>
+    public class SoldeNiaMessageBoxDialog : IDialogService
+    {
+        /// <summary>
+        /// Writes only an empty line to the console.
+        /// </summary>
+        public SoldeNiaMessageBoxDialog()
+        {
+            Console.WriteLine();
+        }
+
+        /// <summary>
+        /// The default title is "SoldeNia" and the default buttons are OK only. MessageBox.Show
+        /// blocks until the user closes it.
+        /// </summary>
+        public MessageBoxResult Show(string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
+        {
+            MessageBoxResult result = MessageBoxResult.None;
+
+            result = MessageBox.Show(message, title, buttons);
+
+            return result;
+        }
+    }
+}

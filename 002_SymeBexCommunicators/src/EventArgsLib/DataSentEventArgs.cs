@@ -1,0 +1,16 @@
+using SymeBex.Messaging.Models;
+
+namespace SymeBex.Communicators.EventArgsLib
+{
+    /// <summary>
+    /// Arguments for data that was sent; the message type is always DataSent.
+    /// </summary>
+    public class DataSentEventArgs : CommunicationEventArgs
+    {
+        public DataSentEventArgs(string sentFrom, string data)
+            : base(sentFrom, data, MessageTypes.DataSent)
+        {
+
+        }
+    }
+}

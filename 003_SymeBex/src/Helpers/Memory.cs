@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+using System.Timers;
+
+
+namespace SymeBex.Helpers
+{
+    public class Memory : IDisposable
+    {
+        bool disposed = false;
+        Process currentProcess;
+        /// <summary>
+        /// Returns this process's private memory in KiB, not free memory. Example: 52428800 bytes
+        /// gives 51200.
+        /// </summary>
+        public long GetFreeMemory()
+        {
+            currentProcess = Process.GetCurrentProcess();
+            long value = currentProcess.PrivateMemorySize64;
+            return value / 1024;
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+        void Dispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    if(currentProcess != null)
+                        currentProcess.Dispose();
+                }
+                disposed = true;
+            }
+        }
+    }
+}

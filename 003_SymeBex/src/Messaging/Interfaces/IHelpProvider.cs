@@ -1,0 +1,10 @@
+namespace SymeBex.Messaging.Interfaces
+{
+    /// <summary>
+    /// Exposes help text.
+    /// </summary>
+    public interface IHelpProvider
+    {
+        string Help { get; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace SymeBex.Models
+{
+    #region MOTORS
+    /// <summary>
+    /// Axes a motor can drive.
+    /// </summary>
+    public enum MotorTypes
+    {
+        Pan,
+        Tilt
+    }
+    #endregion
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using SymeBex.Helpers;
+using SymeBex.Interfaces;
+using SymeBex.Messaging.Interfaces;
+using SymeBex.Messaging.Models;
+using SoldeNia.Core.Desktop.Messaging.Interfaces;
+
+namespace SymeBex.NorreTro.Controls
+{
+    /// <summary>
+    /// Shows dialogs on the dispatcher thread. It suppresses a message while an identical text is
+    /// already open.
+    /// </summary>
+    public class SoldeNiaDialogService : IDialogService, INotifiable
+    {
+        private readonly IDispatcher dispatcher;
+        /// <summary>
+        /// Keys are the message texts, plus "UserInput" for input dialogs. An entry is removed only
+        /// when MessageClosed fires for that text.
+        /// </summary>
+        private readonly List<string> messagesShown = new List<string>();
+
+        public SoldeNiaDialogService(IDispatcher dispatcher)
+        {
+            // This subscription to a static event keeps the service alive for the lifetime of the
+            // process.
+            SoldeNiaDialog.MessageClosed += (s, e) =>
+            {
+                messagesShown.Remove(e);
+            };
+
+            this.dispatcher = dispatcher;
+        }
+
+        public void ReceiveNotification(object sender, NotifyEventArgs e)
+        {
+            Show(e.Message);
+        }
+
+        public MessageBoxResult Show(string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
+        {
+            return ShowWindow(message, title, (int)buttons, false);
+        }
+
+        public MessageBoxResult Show(string message, string title, SoldeNiaMessageBoxButtons buttons)
+        {
+            return ShowWindow(message, title, (int)buttons, false);
+        }
+
+        public MessageBoxResult ShowDialog(string message, string title, SoldeNiaMessageBoxButtons buttons)
+        {
+            return ShowWindow(message, title, (int)buttons, true);
+        }
+
+        public MessageBoxResult ShowDialog(string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
+        {
+            return ShowWindow(message, title, (int)buttons, true);
+        }
+
+        /// <summary>
+        /// ShowInputWindow runs on the calling thread, before Invoke. Only the returned result
+        /// delegate is dispatched.
+        /// </summary>
+        public MessageBoxResult ShowTextInputDialog(out string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
+        {
+            return dispatcher.Invoke<MessageBoxResult>(ShowInputWindow(title, (int)buttons, out message));
+        }
+
+        private Func<MessageBoxResult> ShowInputWindow(string title, int buttons, out string inputText)
+        {
+            if (Application.Current.MainWindow != null && Application.Current.MainWindow.IsInitialized)
+            {
+                // Only one input dialog at a time; further calls get Cancel and empty text.
+                if (!messagesShown.Contains("UserInput"))
+                {
+                    messagesShown.Add("UserInput");
+                    var result = SoldeNiaDialog.ShowInputDialog(title, buttons, out inputText);
+                    return () => result;
+                }
+            }
+
+            inputText = string.Empty;
+            return () => MessageBoxResult.Cancel;
+        }
+
+        private MessageBoxResult ShowWindow(string message, string title, int buttons, bool dialog)
+        {
+            return dispatcher.Invoke(() =>
+            {
+                // Duplicate, or main window not ready, gives Cancel without showing anything.
+                if (Application.Current.MainWindow != null && Application.Current.MainWindow.IsInitialized)
+                {
+                    if (!messagesShown.Contains(message))
+                    {
+                        messagesShown.Add(message);
+                        if (dialog)
+                        {
+                            return SoldeNiaDialog.ShowDialog(message, title, buttons);
+                        }
+                        else
+                        {
+                            return SoldeNiaDialog.Show(message, title, buttons);
+                        }
+                    }
+                }
+
+                return MessageBoxResult.Cancel;
+            });
+        }
+    }
+}

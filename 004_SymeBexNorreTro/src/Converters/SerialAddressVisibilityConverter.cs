@@ -1,0 +1,31 @@
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+
+namespace SymeBex.NorreTro.Converters
+{
+    public class SerialAddressVisibilityConverter : System.Windows.Data.IMultiValueConverter
+    {
+        public object Convert(object[] values, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (values.Count() != 2)
+            {
+                throw new ArgumentException("SerialAddressVisibilityConverter takes two and only two values. (SerialAddress first)");
+            }
+            var path0 = (string)values[0]; // System.IO.Ports.SerialPort.GetPortNames()
+            var path1 = (string)values[1]; // actual port in use
+
+            // The view stays hidden when no port is in use, or when the port list is non-empty and
+            // does not contain the port. An empty list shows it.
+            return string.IsNullOrEmpty(path1)
+                ? Visibility.Hidden
+                : !string.IsNullOrEmpty(path0) && path0.Contains(path1) == false ? Visibility.Hidden : Visibility.Visible;
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using SymeBex.Communicators;
+using SymeBex.Communicators.EventArgsLib;
+using SymeBex.Communicators.Interfaces;
+using SymeBex.Helpers;
+using SymeBex.IO.Interfaces;
+using SymeBex.Messaging.Interfaces;
+using SymeBex.Messaging.Models;
+using SymeBex.Settings;
+using SymeBex.Settings.Interfaces;
+
+namespace SymeBex.Controls.Devices.ViewModels
+{
+    /// <summary>
+    /// For use with Ethernet
+    /// </summary>
+    public class EthernetVM : SoldeNiaBaseVM
+    {
+        public EthernetVM(IUDPCommunicator communicator, IDialogService dialog, ISettingsService settings, IHelpService helpService)
+            : base(dialog, settings, helpService, true)
+        {
+            this.communicator = communicator;
+            // The handler stays attached for the lifetime of the communicator.
+            communicator.DataReceived += communicator_DataReceived;
+           
+        }
+
+        IUDPCommunicator communicator;
+        private void communicator_DataReceived(object sender, DataReceivedEventArgs e)
+        {
+               
+        }
+
+        #region Properties
+
+        public const string IPAddressPropertyName = "IPAddress";
+
+        string ipAddress = "";
+        [Saveable]
+        public string IPAddress
+        {
+            get
+            {
+                return ipAddress;
+            }
+            set
+            {
+                if (Set(IPAddressPropertyName, ref ipAddress, value))
+                {
+                    // The address is forwarded only when the value actually changes.
+                    communicator.Address = ipAddress;
+                }
+            }
+        }
+
+        public const string PortPropertyName = "Port";
+
+        int port = 1;
+        [Saveable]
+        public int Port
+        {
+            get
+            {
+                return port;
+            }
+            set
+            {
+                // The stored port is not clamped. Only the value passed to the communicator is
+                // limited to the range 1 to 61001.
+                if (Set(PortPropertyName, ref port, value))
+                {
+                    (communicator as IEthernetCommuncator).Port = port.Validate(1, 61001);
+                }
+            }
+        }
+
+        #endregion
+    }
+}

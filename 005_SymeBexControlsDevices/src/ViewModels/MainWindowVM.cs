@@ -1,0 +1,176 @@
+using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
+using GalaSoft.MvvmLight.Ioc;
+using SymeBex.Communicators;
+using SymeBex.Communicators.EventArgsLib;
+using SymeBex.Communicators.Interfaces;
+using SymeBex.Controls.Devices.Helpers;
+using SymeBex.Messaging.Interfaces;
+using SymeBex.Messaging.Models;
+using SymeBex.Settings;
+using SymeBex.Settings.Interfaces;
+using System;
+using System.ComponentModel;
+using System.IO.Ports;
+using System.Linq;
+using System.Windows;
+using System.Windows.Forms;
+using TheCodeKing.Net.Messaging;
+
+namespace SymeBex.Controls.Devices.ViewModels
+{
+    public class MainWindowVM : SoldeNiaBaseVM, INotifier, IDisposable
+    {
+        Window window;
+
+        public MainWindowVM(Window window, ICommunicator communicator, IDialogService dialog, ISettingsService settings, IHelpService help)
+            : base(dialog, settings, help, true)
+        {
+            this.window = window;
+            window.LocationChanged += Window_LocationChanged;
+            window.Closing += (s, e) =>
+                {
+                    // The window state is saved as an integer. LoadSettings casts the saved
+                    // integer back to a WindowState.
+                    SimpleIoc.Default.GetInstance<ISettingsService>().Update("WindowState", ((int)window.WindowState).ToString());
+                };
+            LoadSettings();
+            MessageRouter.Instance.Add(this);
+
+            // create keyboard instance
+            SoldeNiaKeyboard keyboard = new SoldeNiaKeyboard(window);
+            // A key is forwarded only when connected and the current device is not an Aquorea. The
+            // key data is used as the command name.
+            keyboard.DataSent += (s, e) =>
+            {
+                // check device type and look for an assocaited command from the keyboard
+                if (SoldeNiaCore.Instance.Device.GetType() != typeof(SymeBex.Underwater.Auxiliary.Aquorea) &&
+                    SoldeNiaCore.Instance.IsConnected)
+                {
+                    SoldeNiaCore.Instance.Communicator.SendAsync(SoldeNiaCore.Instance.Device.RetrieveCommand(e.Data, ""));
+                }
+            };
+        }
+
+        #region Properties
+
+        int top;
+        [Saveable]
+        public int Top
+        {
+            get
+            {
+                return top;
+            }
+            set
+            {
+                if (top != value)
+                {
+                    top = value;
+                    RaisePropertyChanged("Top");
+                }
+            }
+        }
+
+        int left;
+        [Saveable]
+        public int Left
+        {
+            get
+            {
+                return left;
+            }
+            set
+            {
+                if (left != value)
+                {
+                    left = value;
+                    RaisePropertyChanged("Left");
+                }
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Prevents the main window from being viewed from wrong reference point.
+        /// </summary>
+        void Window_LocationChanged(object sender, EventArgs e)
+        {
+            // The window is clamped on every move. The top edge is held between 0 and the primary
+            // screen height minus the window height.
+            if (window.Top < 0)
+            {
+                window.Top = 0;
+            }
+            // The horizontal bound is the virtual width divided by the screen count. For 3840
+            // across 2 screens, Left is kept between -1920 and 1920 minus the window width.
+            if (window.Left < -SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count())
+            {
+                window.Left = -SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count();
+            }
+            if (window.Top > SystemParameters.PrimaryScreenHeight - window.Height)
+            {
+                window.Top = SystemParameters.PrimaryScreenHeight - window.Height;
+            }
+            if (window.Left > SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count() - window.Width)
+            {
+                window.Left = SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count() - window.Width;
+            }
+        }
+
+        void Listener_MessageReceived(object sender, XDMessageEventArgs e)
+        {
+            //datagram
+            Console.WriteLine("Message Received: " + e.DataGram.Message);
+        }
+
+        /// <summary>
+        /// This does not get called because Closing event is cancelled
+        /// </summary>
+        void ModernWindow_Closing(object sender, CancelEventArgs e)
+        {
+           
+        }
+
+        #region IDisposable
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        /// <summary>
+        /// Disposal only sets the flag. No handlers or resources are released here.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                disposed = true;
+            }
+        }
+        #endregion
+
+        #region INotifier
+
+        public event EventHandler<NotifyEventArgs> Notify;
+        public void OnNotify(NotifyEventArgs e)
+        {
+            if (Notify != null)
+            {
+                Notify(this, e);
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Loads all application settings.
+        /// </summary>
+        protected void LoadSettings()
+        {
+            window.WindowState = (WindowState)SimpleIoc.Default.GetInstance<ISettingsService>().Load<int>("WindowState");
+        }
+    }
+}
