@@ -28,7 +28,7 @@ namespace SymeBex.Communicators.EventArgsLib
     public class DataReceivedEventArgs : CommunicationEventArgs
     {
         public DataReceivedEventArgs(string receivedFrom, string data)
-            : base(receivedFrom, data, SymeBex.Messaging.Models.MessageTypes.DataReceived)
+            : base(receivedFrom, data, SymeBex.Messaging.Models.MessageTypes.Receive)
         {
 
         }

@@ -9,7 +9,7 @@ namespace SymeBex.Communicators.EventArgsLib
     public class DataSentToEventArgs : CommunicationEventArgs
     {
         public DataSentToEventArgs(string sentFrom, string sentTo, string data)
-            : base(sentFrom, data, MessageTypes.DataSent)
+            : base(sentFrom, data, MessageTypes.Transmit)
         {
             SentTo = sentTo;
         }

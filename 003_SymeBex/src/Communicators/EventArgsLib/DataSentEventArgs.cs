@@ -8,7 +8,7 @@ namespace SymeBex.Communicators.EventArgsLib
     public class DataSentEventArgs : CommunicationEventArgs
     {
         public DataSentEventArgs(string sentFrom, string data)
-            : base(sentFrom, data, MessageTypes.DataSent)
+            : base(sentFrom, data, MessageTypes.Transmit)
         {
 
         }
