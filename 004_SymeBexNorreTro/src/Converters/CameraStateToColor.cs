@@ -16,7 +16,7 @@ namespace SymeBex.NorreTro.Converters
             var state = (CameraStates?)value;
             switch (state)
             {
-                case CameraStates.PhotoMode:
+                case CameraStates.Photo:
                     return System.Windows.Media.Brushes.Cyan;
                 case CameraStates.Recording:
                     return System.Windows.Media.Brushes.Red;
@@ -26,7 +26,7 @@ namespace SymeBex.NorreTro.Converters
                     return System.Windows.Media.Brushes.Crimson;
                 case CameraStates.FocusLock:
                     return System.Windows.Media.Brushes.Gold;
-                case CameraStates.WaitingToRecord:
+                case CameraStates.Waiting4Record:
                     return System.Windows.Media.Brushes.Yellow;
                 case CameraStates.Unknown:
                     return System.Windows.Media.Brushes.Purple;

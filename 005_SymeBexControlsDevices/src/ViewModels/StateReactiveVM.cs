@@ -52,14 +52,14 @@ namespace SymeBex.Controls.Devices.ViewModels
         {
             get
             {
-                // Record is allowed only when the camera is Ready or Recording, so the same button
+                // Record is allowed only when the camera is Standby or Recording, so the same button
                 // can start and stop a recording.
                 return record ?? (record = new Command.RelayCommand(() =>
                     {
                         Process("Record");
                     }, () => 
                     {
-                        return State == CameraStates.Ready || State == CameraStates.Recording;
+                        return State == CameraStates.Standby || State == CameraStates.Recording;
                     }));
             }
         }
