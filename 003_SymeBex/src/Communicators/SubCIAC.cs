@@ -51,6 +51,8 @@ namespace SymeBex.Communicators
                 {
                     if (IsSendingChanged != null)
                         IsSendingChanged(this, new BoolChangedEventArgs(this.isSending));
+                    if (sendingChanged != null)
+                        sendingChanged(this, new SendingEventArgs(SendingEventArgs.SendingTypes.Sync, this.isSending));
                 }
             }
         }
@@ -65,6 +67,7 @@ namespace SymeBex.Communicators
         public SubCIAC(string address)
         {
             this.address = address;
+            addresser.Address = address;
             receiver = XDListener.CreateListener(XDTransportMode.HighPerformanceUI);
             receiver.MessageReceived += new XDListener.XDMessageHandler(receiver_MessageReceived);            
             receiver.RegisterChannel(address);
@@ -142,10 +145,11 @@ namespace SymeBex.Communicators
             if (this.Notify != null)
                 this.Notify(this, new NotifyEventArgs(message, messageType));
         }
+        private EventHandler<SendingEventArgs> sendingChanged;
         event EventHandler<SendingEventArgs> ISend.IsSendingChanged
         {
-            add { }
-            remove { }
+            add { sendingChanged += value; }
+            remove { sendingChanged -= value; }
         }
         public bool SenderBusy { get { return this.IsSending; } }
     }
