@@ -322,8 +322,9 @@ namespace SymeBex.Communicators
             }
             catch
             {
-                // The reported text already includes Prepend and Append.
-                OnNotify("There was an error sending: " + data, MessageTypes.Transmit);
+                // Reported as a warning, not as data sent. The text already includes Prepend and
+                // Append.
+                OnNotify("There was an error sending: " + data, MessageTypes.Warning);
                 _success = false;
             }
             return _success;
