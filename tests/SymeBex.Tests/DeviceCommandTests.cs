@@ -50,6 +50,16 @@ namespace SymeBex.Tests
         }
 
         [Fact]
+        public void RetrieveCommand_AppendsArgsOnTheFirstLookupToo()
+        {
+            using (var folder = new TempFolder())
+            {
+                Assert.Equal(new[] { Pair("SFOC050", 300) }, Camera(folder, "Sculpin").RetrieveCommand("Focus", "050"));
+                Assert.Equal(Pair("REC7", 100), Camera(folder, "Sculpin").RetrieveCommand("Start", "7").First());
+            }
+        }
+
+        [Fact]
         public void DeviceFactory_KnowsEachName()
         {
             foreach (var name in new[] { "1Cam Alpha", "1Cam 3D", "1Cam Alpha Plus", "1Cam Lite", "Sculpin", "Chimaera" })

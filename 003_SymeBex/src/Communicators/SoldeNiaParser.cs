@@ -162,7 +162,8 @@ namespace SymeBex.Communicators
 
                 try
                 {
-                    return mi.Invoke(controllingClass, args).ToString();
+                    // A void method gives null, which Convert.ToString answers with "".
+                    return Convert.ToString(mi.Invoke(controllingClass, args));
                 }
                 catch
                 {

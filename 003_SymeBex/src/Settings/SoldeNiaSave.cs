@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using System.IO;
@@ -177,6 +178,8 @@ namespace SymeBex.Settings
             }
 
             node.InnerText = value;
+            foreach (var attribute in attributes)
+                ((XmlElement)node).SetAttribute(attribute.Key, attribute.Value);
 
             TimedSave();
 
@@ -304,13 +307,12 @@ namespace SymeBex.Settings
             // Loop through all top nodes
             foreach (XmlNode nodes in SoldeNiaNode.ChildNodes)
             {
-                // Loop through all top nodes' child to get path
-                foreach (XmlNode node in SoldeNiaNode.SelectSingleNode(nodes.Name))
+                // Loop through this top node's child elements (text is skipped)
+                foreach (XmlNode node in nodes.SelectNodes("*"))
                 {
                     if(!attrList.ContainsKey(nodes.Name)) attrList.Add(nodes.Name, new List<Dictionary<string, string>>());
-                    // Each child is found again by the path "parent/child", so among same-named
-                    // siblings only the first is read.
-                    attrList[nodes.Name].Add(LoadAttributes(nodes.Name + "/" + node.Name));
+                    // Each child's own attributes are read, so same-named siblings each give theirs.
+                    attrList[nodes.Name].Add(node.Attributes.Cast<XmlAttribute>().ToDictionary(a => a.Name, a => a.Value));
                 }
             }
 

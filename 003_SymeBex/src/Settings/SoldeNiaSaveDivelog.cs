@@ -80,12 +80,13 @@ namespace SymeBex.Settings
                 }
 
             //The set was NOT FOUND!
-            //Create a set with matching ID
-            CurrentSet = xmlDoc.CreateNode(XmlNodeType.Element, "Set", null);
+            //Create a set with matching ID, made current once it carries the id
+            XmlNode set = xmlDoc.CreateNode(XmlNodeType.Element, "Set", null);
 
             XmlAttribute idAtt = xmlDoc.CreateAttribute("id");
             idAtt.Value = id.ToString();
-            CurrentSet.Attributes.Append(idAtt);
+            set.Attributes.Append(idAtt);
+            CurrentSet = set;
 
             XmlNode vidsNode = xmlDoc.CreateNode(XmlNodeType.Element, "Videos", null);
             CurrentSet.AppendChild(vidsNode);
@@ -184,11 +185,17 @@ namespace SymeBex.Settings
         }
 
         /// <summary>
-        /// Writes every set, video and event from the in-memory log; the duplicate checks above
-        /// make saving the same log twice add nothing.
+        /// Writes every set, video and event from the in-memory log and drops stored sets the log
+        /// no longer has; the duplicate checks above make saving the same log twice add nothing.
         /// </summary>
         public void SaveDiveLog(SoldeNiaDiveLog diveLog)
         {
+            foreach (XmlNode node in SoldeNiaNode.SelectNodes("Set").Cast<XmlNode>().ToList())
+                if (!diveLog.DiveSets.Any(set => node.Attributes["id"]?.Value == set.ID.ToString()))
+                {
+                    SoldeNiaNode.RemoveChild(node);
+                    TimedSave();
+                }
             foreach (DiveSet set in diveLog.DiveSets)
             {
                 CreateSet(set.ID);

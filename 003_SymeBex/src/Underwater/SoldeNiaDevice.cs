@@ -126,7 +126,7 @@ namespace SymeBex.Underwater
             {
                 var cmd = commandDictionary[commandName];
                 // Args are appended only to the first pair, and a new array is built so the cached
-                // entry stays unchanged.
+                // entry stays unchanged. A first altCmd or seq lookup returns through here too.
                 if (args != "")
                     cmd = new Tuple<string, int>[] { new Tuple<string, int>(cmd[0].Item1 + args, cmd[0].Item2) }; ;
                 return cmd;
@@ -148,8 +148,8 @@ namespace SymeBex.Underwater
                 //if so, map the alternative
                 commandDictionary.Add(commandName, myCmdAlt.ToList());
                 
-                //return requested
-                return myCmdAlt;
+                //return requested, with the args appended as on every later lookup
+                return RetrieveCommand(commandName, args);
             }
 
             
@@ -161,8 +161,8 @@ namespace SymeBex.Underwater
                 //add the conversion
                 commandDictionary.Add(commandName, myCommandSeq.ToList());
 
-                //return requested
-                return myCommandSeq;
+                //return requested, with the args appended as on every later lookup
+                return RetrieveCommand(commandName, args);
             }
 
             if (settingsInfo.Attributes.ContainsKey("cmd"))
