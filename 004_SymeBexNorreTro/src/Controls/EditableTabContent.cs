@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using SoldeNia.Core.Desktop.IOC;
+using GalaSoft.MvvmLight.Ioc;
 using SymeBex.Settings.Interfaces;
 
 namespace SymeBex.NorreTro.Controls

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Messaging.Models;
 
-using SoldeNia.Core.Desktop.EventArgsLibrary;
+using SymeBex.Messaging.Services;
 
 #endregion // Using Directives
 
@@ -32,7 +32,7 @@ namespace SymeBex.NorreTro.Controls
 
 			// Registers only for Help messages; other notification payloads leave the title and
 			// text unchanged.
-			MessageIOC.Instance.Add(MessageTypes.Help, this);
+			MessageIOC.Instance.Set(MessageTypes.Help, this);
 		}
 
 		#endregion // Constructors
@@ -52,13 +52,24 @@ namespace SymeBex.NorreTro.Controls
 		/// <summary>
 		/// Payloads that are not HelpEventArgs are ignored, keeping the previous topic shown.
 		/// </summary>
-		public void ReceiveNotification(object sender, NotifyEventArgs e)
+		public void Notified(NotifyEventArgs e)
 		{
-			if (e.Notification is HelpEventArgs ea)
+			if (e.Data is HelpEventArgs ea)
 			{
 				Title = ea.Title;
 				Info = ea.Info;
 			}
+		}
+
+		/// <summary>
+		/// The topic arrives through Notified(NotifyEventArgs); the text and object forms add nothing.
+		/// </summary>
+		public void Notified(string message)
+		{
+		}
+
+		public void Notified(object data)
+		{
 		}
 	}
 }

@@ -85,7 +85,7 @@ namespace SymeBex.NorreTro.Controls
                     // Trailing CR/LF is stripped before AppendLine so each message takes exactly
                     // one line; in hex mode the message is converted without that trimming.
                     message = ToHex
-                        ? Strings.ToHex(message)
+                        ? new Converters.StringConverters().StringToHex(message)
                         : message.TrimEnd(new [] { '\n', '\r' });
 
                     stringBuilder.AppendLine(message);

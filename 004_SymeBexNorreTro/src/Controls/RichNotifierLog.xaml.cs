@@ -96,7 +96,7 @@ namespace SymeBex.NorreTro.Controls
             {
                 // In hex mode the message is converted whole; otherwise only trailing line breaks
                 // are removed, so the paragraph itself supplies the line spacing.
-                message = this.ToHex ? Strings.ToHex(message) : message.TrimEnd('\n', '\r');
+                message = this.ToHex ? new Converters.StringConverters().StringToHex(message) : message.TrimEnd('\n', '\r');
 
                 var p = new Paragraph();
 

@@ -5,7 +5,6 @@ using SymeBex.Helpers;
 using SymeBex.Interfaces;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Messaging.Models;
-using SoldeNia.Core.Desktop.Messaging.Interfaces;
 
 namespace SymeBex.NorreTro.Controls
 {
@@ -34,7 +33,17 @@ namespace SymeBex.NorreTro.Controls
             this.dispatcher = dispatcher;
         }
 
-        public void ReceiveNotification(object sender, NotifyEventArgs e)
+        public void Notified(string message)
+        {
+            Show(message);
+        }
+
+        public void Notified(object data)
+        {
+            Show(data.ToString());
+        }
+
+        public void Notified(NotifyEventArgs e)
         {
             Show(e.Message);
         }

@@ -2,7 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using SoldeNia.Core.Desktop.IOC;
+using GalaSoft.MvvmLight.Ioc;
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
 

@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using SymeBex.Extensions;
 using GalaSoft.MvvmLight.CommandWpf;
 using System.Globalization;
 using System.ComponentModel;
@@ -108,7 +107,7 @@ public partial class ZalraRia : UserControl
             // Assigning the current value again raises no events.
             if (Value != value)
             {
-                var coercedValue = value.Clamp(Min, Max);
+                var coercedValue = Math.Min(Math.Max(value, Min), Max);
 
                 SetValue(IntValueProperty, coercedValue);
 

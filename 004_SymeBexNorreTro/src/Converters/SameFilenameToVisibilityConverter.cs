@@ -23,8 +23,8 @@ namespace SymeBex.NorreTro.Converters
             var file1offset = path1.LastIndexOfAny(new char[] { '\\', '/' }) + 1;
             // The offset is never more than the length, so this check always takes the slice; a
             // trailing separator gives an empty name.
-            var file0 = path0.Length >= file0offset ? path0[file0offset..] : path0;
-            var file1 = path1.Length >= file1offset ? path1[file1offset..] : path1;
+            var file0 = path0.Length >= file0offset ? path0.Substring(file0offset) : path0;
+            var file1 = path1.Length >= file1offset ? path1.Substring(file1offset) : path1;
 
             return file0 == file1 ? Visibility.Visible : Visibility.Collapsed;
         }

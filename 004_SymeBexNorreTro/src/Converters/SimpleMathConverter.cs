@@ -12,20 +12,20 @@ namespace SymeBex.NorreTro.Converters
             {
                 // An empty parameter throws here because it has no first character. Example: value
                 // 10 with "*3" gives 30.
-                switch (operation[..1]) // first char represents the operation type
+                switch (operation.Substring(0, 1)) // first char represents the operation type
                 {
                     case "+":
                         // The compound assignment changes only the local copy; the result is what
                         // gets returned.
-                        return intValue += int.Parse(operation[1..]); // rest is the number value
+                        return intValue += int.Parse(operation.Substring(1)); // rest is the number value
                     case "-":
-                        return intValue -= int.Parse(operation[1..]);
+                        return intValue -= int.Parse(operation.Substring(1));
                     case "*":
-                        return intValue *= int.Parse(operation[1..]);
+                        return intValue *= int.Parse(operation.Substring(1));
                     case "/":
                         // "/0" throws DivideByZeroException, integer division truncates so 7 with
                         // "/2" gives 3, and overflow wraps silently.
-                        return intValue /= int.Parse(operation[1..]);
+                        return intValue /= int.Parse(operation.Substring(1));
                     default:
                         break;
                 }

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Media;
-using SoldeNia.Standard.Extensions;
 
 namespace SymeBex.NorreTro.Extensions;
 
@@ -13,7 +13,7 @@ public static class ColorExtensions
     /// </summary>
     public static Color FromHex(this Color col, string hexColor)
     {
-        if (!hexColor.IsHex())
+        if (!hexColor.All(Uri.IsHexDigit))
         {
             throw new Exception("Invalid hex code.");
         }
@@ -27,7 +27,7 @@ public static class ColorExtensions
         {
             // Each short-form digit is doubled by multiplying by 17. For example, "F80" gives red
             // 255, green 136 and blue 0.
-            red = int.Parse(hexColor[..1], NumberStyles.HexNumber) * 17;
+            red = int.Parse(hexColor.Substring(0, 1), NumberStyles.HexNumber) * 17;
             green = int.Parse(hexColor.Substring(1, 1), NumberStyles.HexNumber) * 17;
             blue = int.Parse(hexColor.Substring(2, 1), NumberStyles.HexNumber) * 17;
         }
@@ -35,20 +35,20 @@ public static class ColorExtensions
         {
             // Alpha comes first here. For example, "8F00" gives alpha 136, red 255, green 0 and
             // blue 0.
-            alpha = int.Parse(hexColor[..1], NumberStyles.HexNumber) * 17;
+            alpha = int.Parse(hexColor.Substring(0, 1), NumberStyles.HexNumber) * 17;
             red = int.Parse(hexColor.Substring(1, 1), NumberStyles.HexNumber) * 17;
             green = int.Parse(hexColor.Substring(2, 1), NumberStyles.HexNumber) * 17;
             blue = int.Parse(hexColor.Substring(3, 1), NumberStyles.HexNumber) * 17;
         }
         else if (hexColor.Length == 6)
         {
-            red = int.Parse(hexColor[..2], NumberStyles.HexNumber);
+            red = int.Parse(hexColor.Substring(0, 2), NumberStyles.HexNumber);
             green = int.Parse(hexColor.Substring(2, 2), NumberStyles.HexNumber);
             blue = int.Parse(hexColor.Substring(4, 2), NumberStyles.HexNumber);
         }
         else if (hexColor.Length == 8)
         {
-            alpha = int.Parse(hexColor[..2], NumberStyles.HexNumber);
+            alpha = int.Parse(hexColor.Substring(0, 2), NumberStyles.HexNumber);
             red = int.Parse(hexColor.Substring(2, 2), NumberStyles.HexNumber);
             green = int.Parse(hexColor.Substring(4, 2), NumberStyles.HexNumber);
             blue = int.Parse(hexColor.Substring(6, 2), NumberStyles.HexNumber);
