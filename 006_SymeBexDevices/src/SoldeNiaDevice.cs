@@ -192,10 +192,10 @@ namespace SymeBex.Devices
                     ICollection<Tuple<string, int>> myCmd;
                     if (IsMyAlternative(results.Attributes["altCmd"], defaultWaitTime, out myCmd))
                     {
-                        // Unlike the cmd path, args are never appended on a first-time altCmd or
-                        // seq lookup, only on later cached calls.
+                        // As on the cmd path, the cache holds the command without args and args
+                        // are appended to the first command, on the first lookup as on later ones.
                         commandDictionary.Add(commandName, myCmd.ToList());
-                        return myCmd;
+                        return RetrieveCommand(commandName, args);
                     }
                 }
 
@@ -203,7 +203,7 @@ namespace SymeBex.Devices
                 {
                     var sequence = ParseSequence(results.Attributes["seq"], defaultWaitTime);
                     commandDictionary.Add(commandName, sequence.ToList());
-                    return sequence;
+                    return RetrieveCommand(commandName, args);
                 }
                 else if (results.Attributes.ContainsKey("cmd"))
                 {
@@ -234,7 +234,7 @@ namespace SymeBex.Devices
         private void OnNotify(object n)
         {
             if (Notify != null)
-                Notify(this, new NotifyEventArgs(n, MessageTypes.Parameter));
+                Notify(this, new NotifyEventArgs(n, MessageTypes.SoldeNiaCommand));
         }
 
         /// <summary>

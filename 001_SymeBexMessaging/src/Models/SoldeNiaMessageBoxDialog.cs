@@ -29,5 +29,23 @@ namespace SymeBex.Messaging.Models
 
             return result;
         }
+
+        /// <summary>
+        /// A notification is shown as a message box with its message.
+        /// </summary>
+        public void Notified(string message)
+        {
+            Show(message);
+        }
+
+        public void Notified(object data)
+        {
+            Show(data.ToString());
+        }
+
+        public void Notified(NotifyEventArgs e)
+        {
+            Show(e.Message);
+        }
     }
 }

@@ -1,10 +1,10 @@
 namespace SymeBex.Devices.Cameras
 {
     /// <summary>
-    /// Uses the parameterless Gen2 constructor, so its device name is "1CamAlpha", not "Chimaera";
-    /// "[Chimaera]" alternatives never match.
+    /// A Gen2 camera under its own device name "Chimaera", so "[Chimaera]" alternatives match.
     /// </summary>
     public class Chimaera : Gen2
     {
+        public Chimaera() : base("Chimaera") { }
     }
 }
