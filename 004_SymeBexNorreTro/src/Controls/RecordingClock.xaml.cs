@@ -71,12 +71,11 @@ namespace SymeBex.NorreTro.Controls
         }
 
         /// <summary>
-        /// The post-increment shows the count before adding one, so the first tick shows 0 s and
-        /// the second shows 1 s; the display lags the count by one second.
+        /// Counts the second first and then shows it, so the first tick shows 1 s.
         /// </summary>
         private void RecordingTimer_Tick(object sender, EventArgs e)
         {
-            RecordingTime = TimeSpan.FromSeconds(RecordingSeconds++);
+            RecordingTime = TimeSpan.FromSeconds(++RecordingSeconds);
         }
     }
 }

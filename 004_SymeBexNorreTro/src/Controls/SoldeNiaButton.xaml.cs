@@ -11,7 +11,8 @@ namespace SymeBex.NorreTro.Controls
     /// </summary>
     public partial class SoldeNiaButton : Button
     {
-        DispatcherTimer repeatTimer;
+        // Made with the button, before InitializeComponent, so IntervalChanged always finds it.
+        DispatcherTimer repeatTimer = new DispatcherTimer();
         public event EventHandler RepeatMouseDown;
         public event EventHandler RepeatMouseUp;
         ICommand repeatCommand;
@@ -32,13 +33,6 @@ namespace SymeBex.NorreTro.Controls
             set
             {
                 SetValue(IntervalProperty, value);
-                Console.WriteLine("Interval: "+value);
-                // The constructor runs before any Interval is set, so the timer keeps the 1000 ms
-                // default until this setter runs.
-                if (repeatTimer.Interval != TimeSpan.FromMilliseconds(value))
-                {
-                    repeatTimer.Interval = TimeSpan.FromMilliseconds(value);
-                }
             }
         }
         public bool IsRepeat
@@ -76,14 +70,23 @@ namespace SymeBex.NorreTro.Controls
         {
             InitializeComponent();
 
-            repeatTimer = new DispatcherTimer();
             repeatTimer.Interval = TimeSpan.FromMilliseconds(Interval);
             repeatTimer.Tick += timer_Tick;
         }
+        /// <summary>
+        /// IntervalChanged hands each new value to the repeat timer, so an Interval set in XAML or
+        /// by a binding reaches it too.
+        /// </summary>
         public static readonly DependencyProperty IntervalProperty =
-            DependencyProperty.Register("Interval", typeof(int), typeof(SoldeNiaButton), new PropertyMetadata(1000));
+            DependencyProperty.Register("Interval", typeof(int), typeof(SoldeNiaButton), new PropertyMetadata(1000, IntervalChanged));
         public static readonly DependencyProperty IsRepeatProperty =
             DependencyProperty.Register("IsRepeat", typeof(bool), typeof(SoldeNiaButton), new PropertyMetadata(false));
+
+        static void IntervalChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            Console.WriteLine("Interval: " + e.NewValue);
+            ((SoldeNiaButton)d).repeatTimer.Interval = TimeSpan.FromMilliseconds((int)e.NewValue);
+        }
 
         void timer_Tick(object sender, EventArgs e)
         {
