@@ -83,7 +83,14 @@ namespace SymeBex.NorreTro.Behaviors
     private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       DispatcherTimer timer = (DispatcherTimer)d.GetValue(TimerProperty);
-      if (!timer?.IsEnabled ?? true)
+      if (timer == null)
+      {
+        // No Interval was set, so IntervalChanged made no timer: one is made here, with the
+        // default Interval of 0.
+        timer = new DispatcherTimer();
+        SetTimer(d, timer);
+      }
+      if (!timer.IsEnabled)
       {
         var sender = d as Control;
         // Changes made without mouse capture or keyboard focus don't start a cycle, so values set

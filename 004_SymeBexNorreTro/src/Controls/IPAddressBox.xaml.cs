@@ -118,14 +118,15 @@ public partial class IPAddressBox : UserControl, System.ComponentModel.INotifyPr
     /// </summary>
     private void Key_Pressed(object sender, KeyEventArgs e)
     {
-        // Per octet, Decimal, Tab, or a digit typed into a two-character octet moves focus on. The
-        // digit is then appended to the octet it was typed in, not the next one. Example: "19"
-        // plus 2 moves focus to Octet2 and leaves Octet1 as "192".
+        // Per octet, '.' (keypad Decimal or main-keyboard OemPeriod), Tab, or a digit typed into a
+        // two-character octet moves focus on. The digit is then appended to the octet it was typed
+        // in, not the next one. Example: "19" plus 2 moves focus to Octet2 and leaves Octet1 as
+        // "192".
         if (sender.Equals(Octet1))
         {
-            if (e.Key == Key.Decimal || e.Key == Key.Tab || (Octet1.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
+            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod || e.Key == Key.Tab || (Octet1.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
             {
-                // Decimal moves on only from a non-empty octet, so a leading dot is swallowed. Tab
+                // A dot moves on only from a non-empty octet, so a leading dot is swallowed. Tab
                 // always moves, even from an empty octet.
                 if (Octet1.Text.Length > 0 || e.Key == Key.Tab)
                 {
@@ -134,7 +135,7 @@ public partial class IPAddressBox : UserControl, System.ComponentModel.INotifyPr
 
                 try
                 {
-                    // Decimal and Tab are not in NumericKeys, so for them this throws and nothing
+                    // Dots and Tab are not in NumericKeys, so for them this throws and nothing
                     // is appended.
                     Octet1.Text += NumericKeys[e.Key].ToString();
                 }
@@ -156,7 +157,7 @@ public partial class IPAddressBox : UserControl, System.ComponentModel.INotifyPr
         }
         else if (sender.Equals(Octet2))
         {
-            if (e.Key == Key.Decimal || e.Key == Key.Tab || (Octet2.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
+            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod || e.Key == Key.Tab || (Octet2.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
             {
                 if (Octet2.Text.Length > 0 || e.Key == Key.Tab)
                 {
@@ -183,7 +184,7 @@ public partial class IPAddressBox : UserControl, System.ComponentModel.INotifyPr
         }
         else if (sender.Equals(Octet3))
         {
-            if (e.Key == Key.Decimal || e.Key == Key.Tab || (Octet3.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
+            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod || e.Key == Key.Tab || (Octet3.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
             {
                 if (Octet3.Text.Length > 0 || e.Key == Key.Tab)
                 {
@@ -211,7 +212,7 @@ public partial class IPAddressBox : UserControl, System.ComponentModel.INotifyPr
         else if (sender.Equals(Octet4))
         {
             // Tab is not intercepted in the last octet, so normal Tab navigation applies there.
-            if (e.Key == Key.Decimal || (Octet4.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
+            if (e.Key == Key.Decimal || e.Key == Key.OemPeriod || (Octet4.Text.Length == 2 && ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))))
             {
                 if (Octet4.Text.Length > 0)
                 {

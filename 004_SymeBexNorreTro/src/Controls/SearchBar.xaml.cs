@@ -157,7 +157,7 @@ namespace SymeBex.NorreTro.Controls
         /// </summary>
         private void TextBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            this.toolTip.Content = string.Join("\n", this.AutoCompletionSource);
+            this.toolTip.Content = string.Join("\n", this.AutoCompletionSource ?? Enumerable.Empty<string>());
             if (!string.IsNullOrEmpty(this.toolTip.Content.ToString()))
             {
                 this.toolTip.IsOpen = true;
@@ -166,7 +166,7 @@ namespace SymeBex.NorreTro.Controls
 
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            this.toolTip.Content = string.Join("\n", this.AutoCompletionSource);
+            this.toolTip.Content = string.Join("\n", this.AutoCompletionSource ?? Enumerable.Empty<string>());
             this.toolTip.IsOpen = false;
         }
 
@@ -207,7 +207,7 @@ namespace SymeBex.NorreTro.Controls
             if (e.Changes.Where(change => change.RemovedLength > 0).Any()
                 && !e.Changes.Where(change => change.AddedLength > 0).Any())
             {
-                this.toolTip.Content = string.Join("\n", this.AutoCompletionSource);
+                this.toolTip.Content = string.Join("\n", this.AutoCompletionSource ?? Enumerable.Empty<string>());
                 if (!string.IsNullOrEmpty(this.toolTip.Content.ToString()))
                 {
                     this.toolTip.IsOpen = true;
@@ -218,7 +218,7 @@ namespace SymeBex.NorreTro.Controls
 
             var textBox = e.OriginalSource as TextBox;
 
-            if (sender is null)
+            if (textBox is null)
             {
                 return;
             }

@@ -33,8 +33,9 @@ namespace SymeBex.NorreTro.Controls.Extenders
             Control dControl = d as Control;
             if (dControl != null)
             {
-                // Every change of the key adds another handler, so changing it twice makes one
-                // mouse entry call GetHelp twice.
+                // The handler is taken off before it is added, so however often the key changes,
+                // one mouse entry calls GetHelp once.
+                dControl.MouseEnter -= Helpable_MouseEnter;
                 dControl.MouseEnter += Helpable_MouseEnter;
             }
             else
@@ -44,6 +45,7 @@ namespace SymeBex.NorreTro.Controls.Extenders
                 UniformGrid grid = d as UniformGrid;
                 if (grid != null)
                 {
+                    grid.MouseEnter -= Helpable_MouseEnter;
                     grid.MouseEnter += Helpable_MouseEnter;
                 }
             }

@@ -18,6 +18,13 @@ namespace SymeBex.NorreTro.Controls.Extenders
                                 DependencyProperty.RegisterAttached("AutoScrollToEnd", typeof(bool), typeof(ListBoxExtenders),
                                 new UIPropertyMetadata(false, OnAutoScrollToEndChanged));
 
+        /// <summary>
+        /// The handler added for a list box, kept on it so that turning AutoScrollToEnd off removes
+        /// that same handler.
+        /// </summary>
+        private static readonly DependencyProperty AutoScrollToEndHandlerProperty =
+                                DependencyProperty.RegisterAttached("AutoScrollToEndHandler", typeof(NotifyCollectionChangedEventHandler), typeof(ListBoxExtenders));
+
         public static bool GetAutoScrollToEnd(DependencyObject obj)
         {
             return (bool)obj.GetValue(AutoScrollToEndProperty);
@@ -49,10 +56,11 @@ namespace SymeBex.NorreTro.Controls.Extenders
             if ((bool)e.NewValue)
             {
                 collectionView.CollectionChanged += autoScrollToEndHandler;
+                listBox.SetValue(AutoScrollToEndHandlerProperty, autoScrollToEndHandler);
             }
             else
             {
-                collectionView.CollectionChanged -= autoScrollToEndHandler;
+                collectionView.CollectionChanged -= (NotifyCollectionChangedEventHandler)listBox.GetValue(AutoScrollToEndHandlerProperty);
             }
         }
 

@@ -141,7 +141,9 @@ namespace SymeBex.NorreTro.Controls.Extenders
         {
             UIElement element = d as UIElement;
             // The handler looks up the command when the event fires, so rebinding the command
-            // takes effect without a new subscription.
+            // needs no new subscription: the handler is taken off before it is added, so it runs
+            // once per press.
+            element.PreviewMouseDown -= Element_MouseDown;
             element.PreviewMouseDown += Element_MouseDown;
         }
 
@@ -154,6 +156,7 @@ namespace SymeBex.NorreTro.Controls.Extenders
         {
             UIElement element = d as UIElement;
             // The command is looked up at event time, as with mouse down.
+            element.PreviewMouseUp -= Element_MouseUp;
             element.PreviewMouseUp += Element_MouseUp;
         }
     }

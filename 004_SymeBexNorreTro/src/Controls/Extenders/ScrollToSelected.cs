@@ -59,8 +59,10 @@ namespace SymeBex.NorreTro.Controls.Extenders
         /// <param name="e">The <see cref="DependencyPropertyChangedEventArgs" /> instance containing the event data.</param>
         private static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // After this, every selection change scrolls the selected item into view.
+            // After this, every selection change scrolls the selected item into view. The handler is
+            // taken off before it is added, so it runs once per change.
             ListBox lb = d as ListBox;
+            lb.SelectionChanged -= L_SelectionChanged;
             lb.SelectionChanged += L_SelectionChanged;
         }
     }
