@@ -305,13 +305,14 @@ namespace SymeBex.Controls.Devices.Helpers
         #region Methods
 
         /// <summary>
-        /// Only Set-type sends update IsSending, and not at all while SuppressIsSending is true, so
-        /// reads and polling do not flicker the busy state.
+        /// Only the queue's sends (set-commands, raised as Async) update IsSending, and not at all
+        /// while SuppressIsSending is true, so reads and polling (SendSync) do not flicker the busy
+        /// state.
         /// </summary>
         private void Communicator_IsSendingChanged(object sender, SendingEventArgs e)
         {
             if (!SuppressIsSending &&
-                e.SendingType == SendingEventArgs.SendingTypes.Set)
+                e.SendingType == SendingEventArgs.SendingTypes.Async)
             {
                 this.IsSending = e.IsSending;
             }

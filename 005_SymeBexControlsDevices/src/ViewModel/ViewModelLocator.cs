@@ -1,12 +1,9 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using SymeBex.Communicators.Interfaces;
-using SymeBex.Configuration.Interfaces;
-using SymeBex.Configuration.Services;
 using SymeBex.Controls.Devices.Helpers;
 using System.Windows;
 using SymeBex.Controls.Devices.ViewModels;
-using SymeBex.Controls.Devices.Mvvm;
 using SymeBex.Controls.Devices.Views;
 using SymeBex.EventArgsLib;
 

@@ -114,7 +114,7 @@ namespace SymeBex.Controls.Devices.ViewModels
             // read its type.
             communicator.Notify += Communicator_Notify;
 
-            AppendStatus(new CommunicationEventArgs("Communicator", "Communicator changed to " + communicator.GetType().Name, MessageTypes.TX));
+            AppendStatus(new CommunicationEventArgs("Communicator", "Communicator changed to " + communicator.GetType().Name, MessageTypes.Transmit));
         }
 
         void Communicator_Notify(object sender, NotifyEventArgs e)

@@ -4,7 +4,6 @@ using SymeBex.Communicators;
 using SymeBex.Communicators.EventArgsLib;
 using SymeBex.Communicators.Interfaces;
 using SymeBex.Helpers;
-using SymeBex.IO.Interfaces;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Messaging.Models;
 using SymeBex.Settings;
@@ -70,7 +69,7 @@ namespace SymeBex.Controls.Devices.ViewModels
                 // limited to the range 1 to 61001.
                 if (Set(PortPropertyName, ref port, value))
                 {
-                    (communicator as IEthernetCommuncator).Port = port.Validate(1, 61001);
+                    (communicator as IEthernetCommuncator).Port = Numbers.Validate(port, 1, 61001);
                 }
             }
         }

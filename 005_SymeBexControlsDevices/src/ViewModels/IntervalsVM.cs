@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Ioc;
 using SymeBex.Controls.Devices.Helpers;
 using SymeBex.Messaging.Interfaces;
+using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
 using SymeBex.Underwater;
 

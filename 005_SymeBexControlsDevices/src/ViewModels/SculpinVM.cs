@@ -189,7 +189,7 @@ namespace SymeBex.Controls.Devices.ViewModels
                         // The continuation runs on a worker thread; Temperature is set only when
                         // the reply converts, so the last good reading stays shown otherwise.
                         decimal temp = 0;
-                        if(device.ConvertTemperature(t.Result, ref temp))
+                        if(device.ConvertTemperature(t.Result, out temp))
                             this.Temperature = temp.ToString();
                     });
             }
