@@ -6,6 +6,7 @@ using System.Windows;
 using SymeBex.Controls.Devices.ViewModels;
 using SymeBex.Controls.Devices.Views;
 using SymeBex.EventArgsLib;
+using SymeBex.Messaging.ViewModels;
 
 namespace SymeBex.Controls.Devices.ViewModel
 {
@@ -179,6 +180,17 @@ namespace SymeBex.Controls.Devices.ViewModel
             get
             {
                 return SimpleIoc.Default.GetInstance<LongLineDriverVM>();
+            }
+        }
+        /// <summary>
+        /// Gets the HelpVM property: the help display's title and info, over the program's
+        /// IHelpService.
+        /// </summary>
+        public HelpVM HelpVM
+        {
+            get
+            {
+                return GetInstance<HelpVM>();
             }
         }
         public VoiceVM VoiceVM
