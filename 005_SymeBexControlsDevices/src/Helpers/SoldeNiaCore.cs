@@ -298,6 +298,8 @@ namespace SymeBex.Controls.Devices.Helpers
             // The closure reads the property at resolve time, so a later switch of Communicator is
             // seen by new resolves.
             SimpleIoc.Default.Register<ICommunicator>(() => this.Communicator);
+            // SensorsVM takes the current link as the ISendAsync it is.
+            SimpleIoc.Default.Register<ISendAsync>(() => this.Communicator);
         }
 
         #endregion

@@ -182,6 +182,14 @@ namespace SymeBex.Controls.Devices.ViewModel
                 return SimpleIoc.Default.GetInstance<LongLineDriverVM>();
             }
         }
+        public SensorsVM SensorsVM
+        {
+            get
+            {
+                return GetInstance<SensorsVM>();
+            }
+        }
+
         /// <summary>
         /// Gets the HelpVM property: the help display's title and info, over the program's
         /// IHelpService.
@@ -222,12 +230,15 @@ namespace SymeBex.Controls.Devices.ViewModel
 
         /// <summary>
         /// Unregister first because registering an interface that is already registered throws; the
-        /// factory then hands out the communicator carried by this event.
+        /// factories then hand out the communicator carried by this event, as ICommunicator and as
+        /// the ISendAsync that SensorsVM takes.
         /// </summary>
         private void Instance_CommunicatorChanged(object sender, CommunicatorChangedEventArgs e)
         {
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Unregister<ICommunicator>();
             GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<ICommunicator>(() => e.Communicator);
+            GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Unregister<ISendAsync>();
+            GalaSoft.MvvmLight.Ioc.SimpleIoc.Default.Register<ISendAsync>(() => e.Communicator);
         }
 
         private void ISettingsService_Error(object sender, StringEventArgs e)

@@ -130,14 +130,14 @@ namespace SymeBex.Controls.Devices.ViewModels
         }
 
         /// <summary>
-        /// Returns the first address that does not match its position after sorting. For addresses
-        /// "0", "1", "3" it returns "2". With no gap it returns the count, and with no lights it
-        /// returns "0".
+        /// Returns the first address that does not match its position after sorting by number. For
+        /// addresses "0", "1", "3" it returns "2". With no gap it returns the count, and with no
+        /// lights it returns "0".
         /// </summary>
         string GetID()
         {
             var sortedAquoreas = Aquoreas.OrderBy(
-               a => ((a as Aquorea).DataContext as AquoreaVM).Address).ToList();
+               a => int.Parse(((a as Aquorea).DataContext as AquoreaVM).Address)).ToList();
             string newID = sortedAquoreas.Count().ToString();
             for (int x = 0; x < sortedAquoreas.Count(); x++)
             {

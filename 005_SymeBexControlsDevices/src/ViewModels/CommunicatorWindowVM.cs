@@ -56,6 +56,12 @@ namespace SymeBex.Controls.Devices.ViewModels
             set
             {
                 status = value;
+                //prevent out of memory exception; cleared before the view is told, so the view
+                //shows the cleared log
+                if (status.Length > 30000)
+                {
+                    status = "";
+                }
                 RaisePropertyChanged(StatusPropertyName);
 
                 // Setting the flag to true and then false on the UI thread pulses the change
@@ -65,11 +71,6 @@ namespace SymeBex.Controls.Devices.ViewModels
                     IsStatusChanged = true;
                     IsStatusChanged = false;
                 });
-                //prevent out of memory exception
-                if (status.Length > 30000)
-                {
-                    status = "";
-                }
             }
         }
         /// <summary>
@@ -126,9 +127,12 @@ namespace SymeBex.Controls.Devices.ViewModels
             AppendStatus(ce);
         }
 
+        /// <summary>
+        /// Adds the notice to the log as one line: the communicator's address, then the message.
+        /// </summary>
         void AppendStatus(CommunicationEventArgs e)
         {
-           
+            Status += e.CommunicatorAddress + ": " + e.Data + "\n";
         }
 
         #endregion

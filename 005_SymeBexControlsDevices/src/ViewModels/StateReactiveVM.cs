@@ -34,7 +34,8 @@ namespace SymeBex.Controls.Devices.ViewModels
         }
 
         /// <summary>
-        /// Stores the camera's state; RecordCmd's can-execute check reads it.
+        /// Stores the camera's state; RecordCmd's can-execute check reads it, so a change re-queries
+        /// it.
         /// </summary>
         public CameraStates State
         {
@@ -44,6 +45,7 @@ namespace SymeBex.Controls.Devices.ViewModels
                 if (Set(StatePropertyName, ref state, value, false))
                 {
                     Console.WriteLine("Setting state: " + value);
+                    UpdateCommands();
                 }
             }
         }

@@ -1,3 +1,4 @@
+using SymeBex.Communicators;
 using SymeBex.Communicators.EventArgsLib;
 using SymeBex.Communicators.Interfaces;
 using SymeBex.Messaging.Interfaces;
@@ -21,6 +22,11 @@ namespace SymeBex.Controls.Devices.ViewModels
         private bool disposed = false;
 
         /// <summary>
+        /// Exists while VoiceEnabled is on.
+        /// </summary>
+        private SoldeNiaVoice voice;
+
+        /// <summary>
         /// Raised whenever IsListening is set.
         /// </summary>
         public event EventHandler<BoolChangedEventArgs> StateChanged;
@@ -40,7 +46,27 @@ namespace SymeBex.Controls.Devices.ViewModels
         public bool VoiceEnabled
         {
             get { return this.voiceEnabled; }
-            set { Set(VoiceEnabledPropertyName, ref voiceEnabled, value, false); }
+            set
+            {
+                // While voice is on, a SoldeNiaVoice listens for its wake word (its Address,
+                // "Camera", which is its grammar here) and reports IsListening; switching voice off
+                // disposes it. System.Speech works on Windows only.
+                if (Set(VoiceEnabledPropertyName, ref voiceEnabled, value, false))
+                {
+                    if (voiceEnabled)
+                    {
+                        voice = new SoldeNiaVoice(new[] { "Camera" });
+                        voice.IsListeningChanged += voice_IsListeningChanged;
+                    }
+                    else if (voice != null)
+                    {
+                        voice.IsListeningChanged -= voice_IsListeningChanged;
+                        voice.Dispose();
+                        voice = null;
+                        IsListening = false;
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -67,6 +93,10 @@ namespace SymeBex.Controls.Devices.ViewModels
         {
             if (disposed == false)
             {
+                if (voice != null)
+                {
+                    voice.Dispose();
+                }
                 disposed = true;
             }
         }

@@ -60,13 +60,14 @@ namespace SymeBex.Controls.Devices.Views
         }
 
         /// <summary>
-        /// Only Return triggers a send; other keys pass through unchanged.
+        /// Only Return triggers a send; other keys pass through unchanged. The typed escapes \n and
+        /// \r are sent as a line feed and a carriage return.
         /// </summary>
         private void TextBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if(e.Key == Key.Return)
             {
-                    ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync((sender as TextBox).Text.Replace("\n", '\n'.ToString()).Replace("\r", '\r'.ToString()));
+                    ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync((sender as TextBox).Text.Replace("\\n", '\n'.ToString()).Replace("\\r", '\r'.ToString()));
             }
         }
     }

@@ -12,13 +12,11 @@ namespace SymeBex.Controls.Devices.Views
         public const string ArgsPropertyName = "Args";
 
         /// <summary>
-        /// The registered property is separate from the args field, so values set through
-        /// ArgsProperty are not what the Args getter returns.
+        /// Backs Args, so the value that XAML or a binding sets is the one the button sends; it
+        /// starts empty.
         /// </summary>
         public static readonly DependencyProperty ArgsProperty =
-            DependencyProperty.Register(ArgsPropertyName, typeof(String), typeof(ProcessCmdArgsButton));
-
-        private string args = "";
+            DependencyProperty.Register(ArgsPropertyName, typeof(String), typeof(ProcessCmdArgsButton), new PropertyMetadata(""));
 
         public ProcessCmdArgsButton()
         {
@@ -29,13 +27,13 @@ namespace SymeBex.Controls.Devices.Views
         {
             get
             {
-                return args;
+                return (string)GetValue(ArgsProperty);
             }
 
             set
             {
                 // Always raises PropertyChanged, even when the new value equals the old one.
-                args = value;
+                SetValue(ArgsProperty, value);
                 OnPropertyChanged(ArgsPropertyName);
             }
         }
