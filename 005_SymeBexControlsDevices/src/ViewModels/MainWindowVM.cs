@@ -24,6 +24,12 @@ namespace SymeBex.Controls.Devices.ViewModels
     {
         Window window;
 
+        /// <summary>
+        /// Listens on the channel the program was started with; null when it was started without
+        /// one.
+        /// </summary>
+        IXDListener listener;
+
         public MainWindowVM(Window window, ICommunicator communicator, IDialogService dialog, ISettingsService settings, IHelpService help)
             : base(dialog, settings, help, true)
         {
@@ -51,6 +57,17 @@ namespace SymeBex.Controls.Devices.ViewModels
                     SoldeNiaCore.Instance.Communicator.SendAsync(SoldeNiaCore.Instance.Device.RetrieveCommand(e.Data, ""));
                 }
             };
+
+            // The first command-line argument is the messaging channel that a program starting
+            // this one (SoldeNiaApp) passes; messages sent to it reach Listener_MessageReceived on
+            // this (the UI) thread.
+            var args = Environment.GetCommandLineArgs();
+            if (args.Length > 1)
+            {
+                listener = XDListener.CreateListener(XDTransportMode.HighPerformanceUI);
+                listener.MessageReceived += Listener_MessageReceived;
+                listener.RegisterChannel(args[1]);
+            }
         }
 
         #region Properties
