@@ -34,7 +34,7 @@ namespace SymeBex.Controls.Devices
 
             // DeviceControl resolves StateReactiveVM from the container in its constructor, so the
             // locator registers it first.
-            var stateReactiveVM = locator.StateReactiveVM;
+            _ = locator.StateReactiveVM;
 
             new MainWindow().Show();
         }

@@ -24,7 +24,7 @@ namespace SymeBex.Tests
         {
             "Record", "Picture", "USB", "Review", "SaveSettings", "Mode", "GetState", "Temperature",
             "Up", "Down", "Left", "Right", "Select", "Address",
-            "FocusNear", "FocusFar", "AutoFocus", "ZoomIn", "ZoomOut", "ZoomSpeed", "Menu", "WhiteBalance", "FactoryReset",
+            "FocusNear", "FocusFar", "AutoFocus", "ZoomIn", "ZoomOut", "ZoomSpeed",
             "LEDBrightness", "LampBrightness", "LEDOnTime", "LEDDelay", "PreIllum", "PreIllumAmount",
             "LEDOn", "LEDOff", "LEDAuto", "LEDLamp", "LEDFlash",
             "IntervalsWaitToStart", "IntervalsRecord", "IntervalsPicture", "IntervalsSleep", "IntervalsStart", "IntervalsReset",

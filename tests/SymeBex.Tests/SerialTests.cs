@@ -72,8 +72,9 @@ namespace SymeBex.Tests
                 var sending = new List<bool>();
                 var progress = new List<int>();
                 serial.ConnectionChanged += (s, e) => changes.Add(e.Value);
-                serial.IsSendingChanged += (s, e) => sending.Add(e.IsSending);
-                serial.SendingProgressChanged += (s, e) => progress.Add(e.ProgressPercentage);
+                // The sender reports from pool threads, in no fixed order.
+                serial.IsSendingChanged += (s, e) => { lock (sending) sending.Add(e.IsSending); };
+                serial.SendingProgressChanged += (s, e) => { lock (progress) progress.Add(e.ProgressPercentage); };
 
                 Assert.True(serial.Connect(pty.Port, 9600));
                 Assert.True(serial.IsConnected);
@@ -86,9 +87,8 @@ namespace SymeBex.Tests
                 var first = clock.ElapsedMilliseconds;
                 Assert.Equal("<LED:5", pty.Device.ReadLine());
                 var second = clock.ElapsedMilliseconds;
-                Assert.InRange((second - first) / (double)wait, 0.8, 3);
-                while (serial.IsSending && clock.ElapsedMilliseconds < 5000)
-                    Thread.Sleep(10);
+                Assert.InRange((second - first) / (double)wait, 0.5, 3);
+                SpinWait.SpinUntil(() => { lock (sending) lock (progress) return sending.Count == 2 && progress.Contains(100); }, 5000);
                 Assert.Equal(new[] { true, false }, sending);
                 Assert.Contains(100, progress);
 

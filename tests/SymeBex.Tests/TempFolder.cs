@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using Xunit;
+
+// The core keeps shared state (MessageIOC, the serial lock, the current directory, timed links):
+// the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SymeBex.Tests
 {

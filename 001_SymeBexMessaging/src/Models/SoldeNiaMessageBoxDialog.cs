@@ -43,9 +43,12 @@ namespace SymeBex.Messaging.Models
             Show(data.ToString());
         }
 
+        /// <summary>
+        /// MessageIOC calls this after the message or data form of the same notice, which
+        /// shows it, so nothing is shown again here.
+        /// </summary>
         public void Notified(NotifyEventArgs e)
         {
-            Show(e.Message);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace SymeBex.Communicators
 
         public override string Status
         {
-            // Example: "UDP to 192.168.1.20:5000".
+            // Example: "UDP to 127.0.0.1:5000".
             get { return "UDP to " + Address + ":" + Port; }
         }
 

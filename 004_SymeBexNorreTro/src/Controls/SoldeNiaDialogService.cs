@@ -43,14 +43,21 @@ namespace SymeBex.NorreTro.Controls
             Show(data.ToString());
         }
 
+        /// <summary>
+        /// MessageIOC calls this after the message or data form of the same notice, which
+        /// shows it, so nothing is shown again here.
+        /// </summary>
         public void Notified(NotifyEventArgs e)
         {
-            Show(e.Message);
         }
 
+        /// <summary>
+        /// A message box: a choice (any buttons but OK) waits for the user's answer, as callers
+        /// such as a confirm read it.
+        /// </summary>
         public MessageBoxResult Show(string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
         {
-            return ShowWindow(message, title, (int)buttons, false);
+            return ShowWindow(message, title, (int)buttons, buttons != MessageBoxButton.OK);
         }
 
         public MessageBoxResult Show(string message, string title, SoldeNiaMessageBoxButtons buttons)

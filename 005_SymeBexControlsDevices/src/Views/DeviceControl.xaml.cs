@@ -24,7 +24,7 @@ namespace SymeBex.Controls.Devices.Views
             {
                 if (e.PropertyName == "State")
                 {
-                    // The clock runs only while the state is Record and stops on any other state.
+                    // The clock runs only while the state is Recording and stops on any other state.
                     RecordingClock.StartTimer = SimpleIoc.Default.GetInstance<StateReactiveVM>().State == CameraStates.Recording;
                 }
             };

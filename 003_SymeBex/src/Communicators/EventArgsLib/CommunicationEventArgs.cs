@@ -19,7 +19,7 @@ namespace SymeBex.Communicators.EventArgsLib
         public string CommunicatorAddress { get; private set; }
         public string Data { get; private set; }
         /// <summary>
-        /// Holds the message type passed to the constructor, for example DataReceived or DataSent
+        /// Holds the message type passed to the constructor, for example Receive or Transmit
         /// for the derived classes.
         /// </summary>
         public MessageTypes MyStatusType { get; private set; }

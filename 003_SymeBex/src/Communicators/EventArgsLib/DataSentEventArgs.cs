@@ -3,7 +3,7 @@ using SymeBex.Messaging.Models;
 namespace SymeBex.Communicators.EventArgsLib
 {
     /// <summary>
-    /// Arguments for data that was sent; the message type is always DataSent.
+    /// Arguments for data that was sent; the message type is always Transmit.
     /// </summary>
     public class DataSentEventArgs : CommunicationEventArgs
     {

@@ -3,7 +3,7 @@ using SymeBex.Messaging.Models;
 namespace SymeBex.Communicators.EventArgsLib
 {
     /// <summary>
-    /// Arguments for data sent to a given destination; the message type is DataSent, as for
+    /// Arguments for data sent to a given destination; the message type is Transmit, as for
     /// DataSentEventArgs.
     /// </summary>
     public class DataSentToEventArgs : CommunicationEventArgs
