@@ -44,7 +44,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         /// </summary>
         ~AquoreaMDIVM()
         {
-            settings.Update("AmountToCreate", Aquoreas.Count.ToString());
+            settings.Update("AquoreaAmountToCreate", Aquoreas.Count.ToString());
         }
 
         #region Properties
@@ -122,8 +122,8 @@ namespace SymeBex.Controls.Devices.ViewModels
         /// </summary>
         void CreateAquoreas()
         {
-            // The loop runs "AmountToCreate" times from settings. Zero creates no lights.
-            for (int i = 0; i < (int)settings.Load<int>("AmountToCreate"); i++)
+            // The loop runs "AquoreaAmountToCreate" times from settings. Zero creates no lights.
+            for (int i = 0; i < (int)settings.Load<int>("AquoreaAmountToCreate"); i++)
             {
                 AddAquorea();
             }

@@ -163,9 +163,9 @@ namespace SymeBex.Controls.Devices.ViewModels
             {
                 if (this.Set(SerialNumberPropertyName, ref this.serialNumber, value))
                 {
-                    // Saved under the name plus address, e.g. "SerialNumber2", so each light keeps
-                    // its own serial.
-                    this.settings.Update(SerialNumberPropertyName + this.Address, value);
+                    // Saved under "Aquorea", the name and the address, e.g. "AquoreaSerialNumber2",
+                    // so each light keeps its own serial apart from the Sculpin cameras'.
+                    this.settings.Update("Aquorea" + SerialNumberPropertyName + this.Address, value);
                 }
             }
         }
@@ -237,7 +237,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         /// </summary>
         private void LoadSettings()
         {
-            this.SerialNumber = this.settings.Load<string>(SerialNumberPropertyName + this.Address, true);
+            this.SerialNumber = this.settings.Load<string>("Aquorea" + SerialNumberPropertyName + this.Address, true);
         }
 
         #endregion

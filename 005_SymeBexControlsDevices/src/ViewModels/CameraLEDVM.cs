@@ -54,9 +54,11 @@ namespace SymeBex.Controls.Devices.ViewModels
 
         [PreferredConstructor]
         public CameraLEDVM(SoldeNiaDevice device, IDialogService dialog, ISettingsService settings, IHelpService helpService)
-            : base(dialog, settings, helpService, true)
+            : base(dialog, settings, helpService, false)
         {
             this.device = device;
+            // Loaded once the device is stored: the Saveable setters look commands up on it.
+            LoadSettings();
         }
 
         #region Properties

@@ -17,12 +17,13 @@ namespace SymeBex.Controls.Devices.ViewModels
     public class EthernetVM : SoldeNiaBaseVM
     {
         public EthernetVM(IUDPCommunicator communicator, IDialogService dialog, ISettingsService settings, IHelpService helpService)
-            : base(dialog, settings, helpService, true)
+            : base(dialog, settings, helpService, false)
         {
             this.communicator = communicator;
             // The handler stays attached for the lifetime of the communicator.
             communicator.DataReceived += communicator_DataReceived;
-           
+            // Loaded once the link is stored: the IPAddress and Port setters forward to it.
+            LoadSettings();
         }
 
         IUDPCommunicator communicator;

@@ -17,9 +17,11 @@ namespace SymeBex.Controls.Devices.ViewModels
         SoldeNiaDevice device;
 
         public LongLineDriverVM(SoldeNiaDevice device, IDialogService dialog, ISettingsService settings, IHelpService helpService)
-            : base(dialog, settings, helpService, true)
+            : base(dialog, settings, helpService, false)
         {
             this.device = device;
+            // Loaded once the device is stored: the Attenuation and Gain setters look commands up on it.
+            LoadSettings();
         }
 
         #region Attenuation
