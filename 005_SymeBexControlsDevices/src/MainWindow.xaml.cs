@@ -1,4 +1,5 @@
 using System.Windows;
+using SymeBex.Controls.Devices.Views;
 
 namespace SymeBex.Controls.Devices
 {
@@ -11,6 +12,8 @@ namespace SymeBex.Controls.Devices
         public MainWindow()
         {
             InitializeComponent();
+            // The Chimaera has its own view of the LED and strobe job.
+            ledBox.Content = (string)FindResource("DeviceName") == "Chimaera" ? (object)new CameraLEDChimaera() : new CameraLED();
         }
     }
 }

@@ -21,8 +21,8 @@ namespace SymeBex.NorreTro.Controls
         public bool? StartTimer
         {
             get => (bool?)GetValue(StartTimerProperty);
-            // A true value resets the count and starts ticking; false or null stops it without
-            // clearing the count or the shown time.
+            // A true value resets the count and the shown time and starts ticking; false or null
+            // stops it without clearing them.
             set
             {
                 SetValue(StartTimerProperty, value);
@@ -32,6 +32,7 @@ namespace SymeBex.NorreTro.Controls
                     // Resetting here means a restart counts from zero again, not from the last
                     // stopped value.
                     RecordingSeconds = 0;
+                    RecordingTime = TimeSpan.Zero;
 
                     recordingTimer.Start();
                 }

@@ -115,25 +115,23 @@ namespace SymeBex.Controls.Devices.ViewModels
         /// </summary>
         void Window_LocationChanged(object sender, EventArgs e)
         {
-            // The window is clamped on every move. The top edge is held between 0 and the primary
-            // screen height minus the window height.
-            if (window.Top < 0)
+            // The window is clamped on every move to the virtual screen (all screens together),
+            // less the window's size.
+            if (window.Top < SystemParameters.VirtualScreenTop)
             {
-                window.Top = 0;
+                window.Top = SystemParameters.VirtualScreenTop;
             }
-            // The horizontal bound is the virtual width divided by the screen count. For 3840
-            // across 2 screens, Left is kept between -1920 and 1920 minus the window width.
-            if (window.Left < -SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count())
+            if (window.Left < SystemParameters.VirtualScreenLeft)
             {
-                window.Left = -SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count();
+                window.Left = SystemParameters.VirtualScreenLeft;
             }
-            if (window.Top > SystemParameters.PrimaryScreenHeight - window.Height)
+            if (window.Top > SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight - window.Height)
             {
-                window.Top = SystemParameters.PrimaryScreenHeight - window.Height;
+                window.Top = SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight - window.Height;
             }
-            if (window.Left > SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count() - window.Width)
+            if (window.Left > SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth - window.Width)
             {
-                window.Left = SystemParameters.VirtualScreenWidth / Screen.AllScreens.Count() - window.Width;
+                window.Left = SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth - window.Width;
             }
         }
 

@@ -49,6 +49,7 @@ namespace SymeBex.Controls.Devices.Views
         string temperature = "";
         string cameraStatus = "";
         private Timer tempTimer;
+        private Timer stateTimer;
         /// <summary>
         /// Creates an instance of the UnderwaterStatusBar's view model.
         /// Sets the model's properties to default values.
@@ -68,6 +69,10 @@ namespace SymeBex.Controls.Devices.Views
             // timer is created stopped; only connection or communicator changes enable it.
             tempTimer = new Timer(30000);
             tempTimer.Elapsed += tempTimer_Elapsed;
+            // The state is asked for every 5 s (GetState waits up to 1.5 s), enabled with the
+            // temperature timer.
+            stateTimer = new Timer(5000);
+            stateTimer.Elapsed += stateTimer_Elapsed;
         }
 
 
@@ -234,7 +239,7 @@ namespace SymeBex.Controls.Devices.Views
             {
                 // Connectable links only poll while connected. Their state is fetched now only if
                 // the link is already up.
-                tempTimer.Enabled = (communicator as IConnectable).IsConnected;
+                tempTimer.Enabled = stateTimer.Enabled = (communicator as IConnectable).IsConnected;
                 if ((communicator as IConnectable).IsConnected)
                 {
                     GetState();
@@ -245,6 +250,7 @@ namespace SymeBex.Controls.Devices.Views
                 // Links without a connection concept start polling at once. The first reading is
                 // taken immediately instead of waiting 30 seconds.
                 tempTimer.Start();
+                stateTimer.Start();
                 tempTimer_Elapsed(this, null);
                 GetState();
             }
@@ -269,6 +275,7 @@ namespace SymeBex.Controls.Devices.Views
         private void Communicator_ConnectionChanged(object sender, BoolChangedEventArgs e)
         {
             ConnectionStatus = communicator.Status;
+            stateTimer.Enabled = e.Value;
             // Once EnableTemp has been cleared by a missing device, later connection changes no
             // longer touch the timer.
             if (EnableTemp)
@@ -359,13 +366,14 @@ namespace SymeBex.Controls.Devices.Views
             var task = ((ICommunicateSync)SoldeNiaCore.Instance.Communicator).SendSync(commands[0].Item1, 1500);
 
 
-            // Run the continuation in the UI context
+            // Runs on the default scheduler, as GetState is also called from the state timer's
+            // thread; ParseState's setters go to the UI thread themselves.
             task.ContinueWith(t =>
             {
                 var state = t.Result;
                 ParseState(state);
 
-            }, TaskScheduler.FromCurrentSynchronizationContext());
+            });
         }
 
         /// <summary>
