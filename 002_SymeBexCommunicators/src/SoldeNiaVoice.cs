@@ -139,11 +139,15 @@ namespace SymeBex.Communicators
                 return;
             }
 
-            //If already listening, log the recognized phrase
+            //If already listening, pass the recognized phrase on
             if (IsListening)
             {
-                // Once active, every accepted phrase, the name included, is only logged here.
+                // Once active, every accepted phrase but the name goes to the observers.
                 Console.WriteLine("Speech Recognized: " + phrase);
+                if (phrase != Address && DataReceived != null)
+                {
+                    DataReceived(this, new DataReceivedEventArgs(this.GetType().Name, phrase));
+                }
             }
             else if (phrase == Address)
             {

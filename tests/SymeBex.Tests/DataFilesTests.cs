@@ -28,7 +28,7 @@ namespace SymeBex.Tests
             "LEDBrightness", "LampBrightness", "LEDOnTime", "LEDDelay", "PreIllum", "PreIllumAmount",
             "LEDOn", "LEDOff", "LEDAuto", "LEDLamp", "LEDFlash",
             "IntervalsWaitToStart", "IntervalsRecord", "IntervalsPicture", "IntervalsSleep", "IntervalsStart", "IntervalsReset",
-            "Attenuation", "Gain",
+            "Attenuation", "Gain", "MaxTemp", "MinTemp", "TargetTemp", "Interval", "IntervalMode",
         };
 
         private static readonly string[] AquoreaNames = { "AddressDim", "Dim", "Temperature" };
@@ -45,7 +45,7 @@ namespace SymeBex.Tests
         /// A copy of one of 005's data files in the test's folder, so lookups that add entries leave
         /// the shipped file as it is.
         /// </summary>
-        private static string Copy(TempFolder folder, string relativePath)
+        internal static string Copy(TempFolder folder, string relativePath)
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "SymeBex.sln")))

@@ -1,9 +1,18 @@
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using GalaSoft.MvvmLight.Ioc;
 using SymeBex.Communicators;
+using SymeBex.Communicators.Interfaces;
+using SymeBex.Controls.Devices.Helpers;
 using SymeBex.Controls.Devices.ViewModels;
+using SymeBex.Messaging.Interfaces;
 using SymeBex.NorreTro.Resources.Enums;
 using SymeBex.Settings;
+using SymeBex.Settings.Interfaces;
+using SymeBex.Underwater;
 using SymeBex.Underwater.Auxiliary;
 using SymeBex.Underwater.Cameras;
 using Xunit;
@@ -78,6 +87,47 @@ namespace SymeBex.Tests
                 Assert.Equal("S5", camera.SerialNumber);
                 light.Dispose();
                 camera.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// SensorsVM built by the container as the locator builds it, with the registrations of
+        /// SoldeNiaCore.Initialize, while serial is the link; the user then switches to UDP.
+        /// </summary>
+        [Fact]
+        public void SensorsVM_ApplySendsTheFiveValuesInOrderOnTheLinkInUse()
+        {
+            using (var folder = new TempFolder())
+            using (var device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                device.Client.ReceiveTimeout = 3000;
+                SoldeNiaCore.Instance.Communicator = new SoldeNiaSerial();
+                SimpleIoc.Default.Register<SoldeNiaDevice>(() => new Gen2(new SubCXDoc(DataFilesTests.Copy(folder, "Gen2Commands.xml")), "1CamAlpha"));
+                SimpleIoc.Default.Register<ISettingsService>(() => new SubCXDoc(folder.File("Settings.xml")));
+                SimpleIoc.Default.Register<IHelpService>(() => null);
+                SimpleIoc.Default.Register<IDialogService>(() => null);
+                SimpleIoc.Default.Register<ISendAsync>(() => SoldeNiaCore.Instance.Communicator);
+                SimpleIoc.Default.Register<SensorsVM>();
+                try
+                {
+                    var vm = SimpleIoc.Default.GetInstance<SensorsVM>();
+                    SoldeNiaCore.Instance.Communicator = new SubCUDP { Append = "\r", Address = "127.0.0.1", Port = ((IPEndPoint)device.Client.LocalEndPoint).Port };
+                    vm.MaxTemp = 40;
+                    vm.MinTemp = -2;
+                    vm.TargetTemp = 20;
+                    vm.Interval = 60;
+                    vm.IntervalMode = 1;
+
+                    vm.ApplyCmd.Execute(null);
+                    IPEndPoint from = null;
+                    foreach (var sent in new[] { "$TMAX40\r", "$TMIN-2\r", "$TTGT20\r", "$SINT60\r", "$SMODE1\r" })
+                        Assert.Equal(sent, Encoding.ASCII.GetString(device.Receive(ref from)));
+                    vm.Dispose();
+                }
+                finally
+                {
+                    SimpleIoc.Default.Reset();
+                }
             }
         }
     }

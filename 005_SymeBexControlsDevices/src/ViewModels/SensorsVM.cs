@@ -4,6 +4,7 @@ using SymeBex.Communicators.Interfaces;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
+using SymeBex.Underwater;
 
 namespace SymeBex.Controls.Devices.ViewModels
 {
@@ -14,6 +15,7 @@ namespace SymeBex.Controls.Devices.ViewModels
     public class SensorsVM : SoldeNiaBaseVM
     {
         ISendAsync communicator;
+        SoldeNiaDevice device;
 
         public const string MaxTempPropertyName = "MaxTemp";
         public const string MinTempPropertyName = "MinTemp";
@@ -27,10 +29,11 @@ namespace SymeBex.Controls.Devices.ViewModels
         private int interval = 0;
         private int intervalMode = 0;
 
-        public SensorsVM(ISendAsync communicator, IDialogService dialog, ISettingsService settings, IHelpService help)
+        public SensorsVM(ISendAsync communicator, SoldeNiaDevice device, IDialogService dialog, ISettingsService settings, IHelpService help)
             : base(dialog, settings, help, true)
         {
             this.communicator = communicator;
+            this.device = device;
         }
 
         [Saveable()]
@@ -70,14 +73,20 @@ namespace SymeBex.Controls.Devices.ViewModels
 
         public RelayCommand ApplyCmd
         {
-            // A new command is built on each get. Apply does nothing, so nothing is sent over the
-            // communicator yet.
+            // A new command is built on each get.
             get { return new RelayCommand(Apply); }
         }
 
+        /// <summary>
+        /// Sends the five values, each under its own command name, on the link in use.
+        /// </summary>
         private void Apply()
         {
-
+            SendCommand(device.RetrieveCommand(MaxTempPropertyName, maxTemp.ToString()));
+            SendCommand(device.RetrieveCommand(MinTempPropertyName, minTemp.ToString()));
+            SendCommand(device.RetrieveCommand(TargetTempPropertyName, targetTemp.ToString()));
+            SendCommand(device.RetrieveCommand(IntervalPropertyName, interval.ToString()));
+            SendCommand(device.RetrieveCommand(IntervalModePropertyName, intervalMode.ToString()));
         }
     }
 }

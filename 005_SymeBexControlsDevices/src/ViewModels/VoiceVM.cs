@@ -4,12 +4,15 @@ using SymeBex.Communicators.Interfaces;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
+using SymeBex.Controls.Devices.Helpers;
 using System;
+using System.Linq;
+using System.Xml.Linq;
 
 namespace SymeBex.Controls.Devices.ViewModels
 {
     /// <summary>
-    /// Holds the voice setting and the listening state.
+    /// Holds the voice setting and the listening state, and sends the command names it hears.
     /// </summary>
     public class VoiceVM : SoldeNiaBaseVM, IDisposable
     {
@@ -42,6 +45,15 @@ namespace SymeBex.Controls.Devices.ViewModels
             IsListening = e.Value;
         }
 
+        /// <summary>
+        /// A heard command name is looked up on the device and sent on the link in use, as a key
+        /// press is.
+        /// </summary>
+        private void voice_DataReceived(object sender, DataReceivedEventArgs e)
+        {
+            SendCommand(SoldeNiaCore.Instance.Device.RetrieveCommand(e.Data, ""));
+        }
+
         [Saveable()]
         public bool VoiceEnabled
         {
@@ -49,18 +61,21 @@ namespace SymeBex.Controls.Devices.ViewModels
             set
             {
                 // While voice is on, a SoldeNiaVoice listens for its wake word (its Address,
-                // "Camera", which is its grammar here) and reports IsListening; switching voice off
-                // disposes it. System.Speech works on Windows only.
+                // "Camera") and then for the command names of Shortcuts.xml, and reports
+                // IsListening; switching voice off disposes it. System.Speech works on Windows only.
                 if (Set(VoiceEnabledPropertyName, ref voiceEnabled, value, false))
                 {
                     if (voiceEnabled)
                     {
                         voice = new SoldeNiaVoice(new[] { "Camera" });
                         voice.IsListeningChanged += voice_IsListeningChanged;
+                        voice.LoadGrammarAsync(XDocument.Load("Shortcuts.xml").Root.Elements().Select(e => e.Value).ToList());
+                        voice.DataReceived += voice_DataReceived;
                     }
                     else if (voice != null)
                     {
                         voice.IsListeningChanged -= voice_IsListeningChanged;
+                        voice.DataReceived -= voice_DataReceived;
                         voice.Dispose();
                         voice = null;
                         IsListening = false;
