@@ -57,9 +57,9 @@ namespace SymeBex
         /// </summary>
         public void CreateSet()
         {
-            // The ID is the list count at creation, e.g. with two sets present the new set gets ID
-            // 2.
-            var set = new DiveSet(DiveSets.Count);
+            // The ID is one past the highest, e.g. with sets 0 and 2 present the new set gets ID 3,
+            // so it never takes the ID of a set that is kept.
+            var set = new DiveSet(DiveSets.Select(s => s.ID + 1).DefaultIfEmpty(0).Max());
             DiveSets.Add(set);
             // Every new set becomes the current set.
             CurrentSet = set;

@@ -185,17 +185,16 @@ namespace SymeBex.Settings
         }
 
         /// <summary>
-        /// Writes every set, video and event from the in-memory log and drops stored sets the log
-        /// no longer has; the duplicate checks above make saving the same log twice add nothing.
+        /// Writes every set, video and event from the in-memory log in place of the stored sets:
+        /// the log it is handed already holds the whole file, which LoadDiveLog read in.
         /// </summary>
         public void SaveDiveLog(SoldeNiaDiveLog diveLog)
         {
             foreach (XmlNode node in SoldeNiaNode.SelectNodes("Set").Cast<XmlNode>().ToList())
-                if (!diveLog.DiveSets.Any(set => node.Attributes["id"]?.Value == set.ID.ToString()))
-                {
-                    SoldeNiaNode.RemoveChild(node);
-                    TimedSave();
-                }
+            {
+                SoldeNiaNode.RemoveChild(node);
+                TimedSave();
+            }
             foreach (DiveSet set in diveLog.DiveSets)
             {
                 CreateSet(set.ID);
