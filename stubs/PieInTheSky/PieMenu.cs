@@ -6,7 +6,8 @@ namespace PieInTheSky
 {
     /// <summary>
     /// A round menu, Radius wide from its centre, holding PieMenuItems laid out as a ring of equal
-    /// segments (the first centred at the top, then clockwise) around a hole of InnerRadius.
+    /// segments (the first centred at the bottom, then clockwise) around a hole of InnerRadius;
+    /// with a hole, the last item is the disc that fills it.
     /// </summary>
     public class PieMenu : ItemsControl
     {

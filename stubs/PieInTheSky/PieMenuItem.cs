@@ -54,7 +54,8 @@ namespace PieInTheSky
         }
 
         /// <summary>
-        /// This item's share of the ring, from its place among the menu's items; null outside a menu.
+        /// This item's share of the ring, from its place among the menu's items, or the centre disc
+        /// for the last item of a menu with a hole; null outside a menu.
         /// </summary>
         private Geometry GetSegment()
         {
@@ -65,12 +66,18 @@ namespace PieInTheSky
             }
 
             int index = menu.ItemContainerGenerator.IndexFromContainer(this);
-            double sweep = 360d / menu.Items.Count;
-            double from = index * sweep - sweep / 2;
             double outer = menu.Radius, inner = Math.Min(menu.InnerRadius, outer);
             var center = new Point(ActualWidth / 2, ActualHeight / 2);
+            int ringCount = inner > 0 ? menu.Items.Count - 1 : menu.Items.Count;
+            if (index == ringCount)
+            {
+                return new EllipseGeometry(center, inner, inner);
+            }
 
-            if (menu.Items.Count == 1)
+            double sweep = 360d / ringCount;
+            double from = 180 + index * sweep - sweep / 2;
+
+            if (ringCount == 1)
             {
                 var ring = new GeometryGroup { FillRule = FillRule.EvenOdd };
                 ring.Children.Add(new EllipseGeometry(center, outer, outer));

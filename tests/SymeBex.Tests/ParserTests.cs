@@ -76,7 +76,7 @@ namespace SymeBex.Tests
             Assert.Contains("{Name: b Type: System.Int32}", parser.ParseInput("?"));
             Assert.Contains("Could not convert param: x", parser.ParseInput("Add:x:3"));
             Assert.Contains("does not exist with supplied params", parser.ParseInput("Add:1"));
-            Assert.Contains("does not exist", parser.ParseInput("Zoom"));
+            Assert.Contains("Method Zoom does not exist", parser.ParseInput("Zoom"));
             Assert.Equal("Error", parser.ParseInput(""));
         }
     }

@@ -134,7 +134,7 @@ namespace SymeBex.Communicators
                 //If nothing, then say that nothing was found
                 else
                 {
-                    answer += "Method " + methodName + "does not exist\n";
+                    answer += "Method " + methodName + " does not exist\n";
                     return answer;
                 }
 

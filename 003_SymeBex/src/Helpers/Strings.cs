@@ -23,5 +23,15 @@ namespace SymeBex.Helpers
             }
             return sentence.ToString();
         }
+
+        /// <summary>
+        /// Turns the escapes typed in a text box, \n and \r, into the line feed and carriage return
+        /// they stand for, so a typed command goes out as written: "REC\r" gives "REC" and a
+        /// carriage return.
+        /// </summary>
+        public static string ToLiteral(this string text)
+        {
+            return text.Replace("\\n", "\n").Replace("\\r", "\r");
+        }
     }
 }

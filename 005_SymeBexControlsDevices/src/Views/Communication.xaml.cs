@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using SymeBex.Controls.Devices.Helpers;
 using System.Windows.Input;
 using SymeBex.Communicators.Interfaces;
+using SymeBex.Helpers;
 
 namespace SymeBex.Controls.Devices.Views
 {
@@ -67,7 +68,7 @@ namespace SymeBex.Controls.Devices.Views
         {
             if(e.Key == Key.Return)
             {
-                    ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync((sender as TextBox).Text.Replace("\\n", '\n'.ToString()).Replace("\\r", '\r'.ToString()));
+                    ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync((sender as TextBox).Text.ToLiteral());
             }
         }
     }
