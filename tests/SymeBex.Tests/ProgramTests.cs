@@ -92,7 +92,8 @@ namespace SymeBex.Tests
 
         /// <summary>
         /// SensorsVM built by the container as the locator builds it, with the registrations of
-        /// SoldeNiaCore.Initialize, while serial is the link; the user then switches to UDP.
+        /// SoldeNiaCore.Initialize, while serial is the link; the user then switches to UDP and
+        /// applies the saved limits.
         /// </summary>
         [Fact]
         public void SensorsVM_ApplySendsTheFiveValuesInOrderOnTheLinkInUse()
@@ -101,9 +102,14 @@ namespace SymeBex.Tests
             using (var device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
             {
                 device.Client.ReceiveTimeout = 3000;
+                var settings = new SubCXDoc(folder.File("Settings.xml"));
+                var saved = new[] { "40", "-2", "20", "60", "1" };
+                var names = new[] { SensorsVM.MaxTempPropertyName, SensorsVM.MinTempPropertyName, SensorsVM.TargetTempPropertyName, SensorsVM.IntervalPropertyName, SensorsVM.IntervalModePropertyName };
+                for (int i = 0; i < names.Length; i++)
+                    settings.Update(names[i], saved[i], new Dictionary<string, string> { { "type", "System.Int32" } });
                 SoldeNiaCore.Instance.Communicator = new SoldeNiaSerial();
                 SimpleIoc.Default.Register<SoldeNiaDevice>(() => new Gen2(new SubCXDoc(DataFilesTests.Copy(folder, "Gen2Commands.xml")), "1CamAlpha"));
-                SimpleIoc.Default.Register<ISettingsService>(() => new SubCXDoc(folder.File("Settings.xml")));
+                SimpleIoc.Default.Register<ISettingsService>(() => settings);
                 SimpleIoc.Default.Register<IHelpService>(() => null);
                 SimpleIoc.Default.Register<IDialogService>(() => null);
                 SimpleIoc.Default.Register<ISendAsync>(() => SoldeNiaCore.Instance.Communicator);
@@ -111,12 +117,8 @@ namespace SymeBex.Tests
                 try
                 {
                     var vm = SimpleIoc.Default.GetInstance<SensorsVM>();
+                    Assert.True(SpinWait.SpinUntil(() => vm.MaxTemp == 40 && vm.MinTemp == -2 && vm.TargetTemp == 20 && vm.Interval == 60 && vm.IntervalMode == 1, 2000));
                     SoldeNiaCore.Instance.Communicator = new SubCUDP { Append = "\r", Address = "127.0.0.1", Port = ((IPEndPoint)device.Client.LocalEndPoint).Port };
-                    vm.MaxTemp = 40;
-                    vm.MinTemp = -2;
-                    vm.TargetTemp = 20;
-                    vm.Interval = 60;
-                    vm.IntervalMode = 1;
 
                     vm.ApplyCmd.Execute(null);
                     IPEndPoint from = null;
