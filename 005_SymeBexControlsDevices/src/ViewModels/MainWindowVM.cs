@@ -15,7 +15,6 @@ using System.ComponentModel;
 using System.IO.Ports;
 using System.Linq;
 using System.Windows;
-using System.Windows.Forms;
 using TheCodeKing.Net.Messaging;
 
 namespace SymeBex.Controls.Devices.ViewModels
