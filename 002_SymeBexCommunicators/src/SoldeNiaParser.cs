@@ -47,7 +47,7 @@ namespace SymeBex.Communicators
             if (input == null || input == "") return "Error";
             
 
-            string[] splitInput = Regex.Split(input, splitChar);
+            string[] splitInput = Regex.Split(input, Regex.Escape(splitChar));
             string method = splitInput[0];
             List<object> args = new List<object>();
             
@@ -86,7 +86,7 @@ namespace SymeBex.Communicators
             var overloaded = methods.Where(meth => meth.Name.ToLower() == methodName.ToLower()).ToList();
             MethodInfo method = null;
 
-            if (methods.Count() > 0)
+            if (overloaded.Count() > 0)
             {
                 if (args != null) { try { method = overloaded.First(c => c.GetParameters().Length == args.Length); } catch { } }
                 else { method = overloaded.First(c => c.GetParameters().Length == 0); }
@@ -107,7 +107,7 @@ namespace SymeBex.Communicators
             }
             else
             {
-                return s += "Method " + methodName + "does not exist\n";
+                return s += "Method " + methodName + " does not exist\n";
             }
 
             Console.WriteLine("MethodFound");
@@ -137,7 +137,7 @@ namespace SymeBex.Communicators
 
             try
             {
-                return method.Invoke(controllingClass, args).ToString();
+                return Convert.ToString(method.Invoke(controllingClass, args));
             }
             catch
             {

@@ -258,7 +258,12 @@ namespace SymeBex.Communicators
                     }
                     else
                     {
-                        read = serialPort.ReadLine();
+                        serialPort.ReadTimeout = waitTime;
+                        try
+                        {
+                            read = serialPort.ReadLine();
+                        }
+                        catch { }
                     }
 
                     serialPort.DataReceived += SerialPort_DataReceived;
@@ -332,7 +337,7 @@ namespace SymeBex.Communicators
                     {
                         rxData += serialPort.ReadExisting();
 
-                        if (rxData[rxData.Length - 1] == '\n' || rxData[rxData.Length - 1] == '\r')
+                        if (rxData.Length > 0 && (rxData[rxData.Length - 1] == '\n' || rxData[rxData.Length - 1] == '\r'))
                         {
                             data = rxData;
                             rxData = string.Empty;
@@ -402,7 +407,7 @@ namespace SymeBex.Communicators
                 rgx = Regex.Match(c, @"\b" + port + @"\b");
                 if (rgx.Success)
                 {
-                    return rgx.Value;
+                    return c;
                 }
             }
             return "";

@@ -14,7 +14,7 @@ namespace SymeBex.Communicators
     public class SoldeNiaVoice : IDisposable
     {
         /// <summary>
-        /// Results below 0.8 confidence return early, so they neither activate listening nor
+        /// Results below 0.8 confidence return early, so they do not activate listening; they only
         /// restart the silence timer.
         /// </summary>
         private const double minReqConfidence = .8;
@@ -102,8 +102,8 @@ namespace SymeBex.Communicators
         }
 
         /// <summary>
-        /// Turns listening off when no accepted phrase has come within the interval. The timer does
-        /// not restart itself.
+        /// Turns listening off when no speech has come within the interval since the last result. The
+        /// timer does not restart itself.
         /// </summary>
         private void silenceTimeout_Elapsed(object sender, ElapsedEventArgs e)
         {
@@ -113,14 +113,15 @@ namespace SymeBex.Communicators
 
         private void listener_SpeechRecognitionRejected(object sender, SpeechRecognitionRejectedEventArgs e)
         {
+            silenceTimeout.Start();
         }
 
         private void listener_SpeechDetected(object sender, SpeechDetectedEventArgs e)
         {
             //when a speach command is dectected if there is there a timer going on then stop the timer because the voice timeout doesnt matter anymore
             Console.WriteLine("Speech detected");
-            // Speech in progress holds off the timeout; each accepted result starts the countdown
-            // again.
+            // Speech in progress holds off the timeout; each result, accepted or rejected, starts the
+            // countdown again.
             silenceTimeout.Stop();
         }
 
@@ -133,9 +134,11 @@ namespace SymeBex.Communicators
         {
             string phrase = e.Result.Text;
 
-            // Accepted results restart the silence timer whether or not they activate listening.
+            // Every result restarts the silence timer, whether or not it is accepted or activates
+            // listening.
             if (e.Result.Confidence < minReqConfidence)
             {
+                silenceTimeout.Start();
                 return;
             }
 

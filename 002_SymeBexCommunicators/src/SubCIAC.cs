@@ -112,6 +112,7 @@ namespace SymeBex.Communicators
             // The listener channel comes from this argument, not from Address, so changing Address
             // later does not move the listener.
             this.address = address;
+            addresser.Address = address;
             receiver = XDListener.CreateListener(XDTransportMode.Compatibility);
             // The handler is attached before the channel is registered, so no message arrives
             // without a subscriber.
@@ -189,6 +190,7 @@ namespace SymeBex.Communicators
                 if (receivers.Contains(address))
                 {
                     this.sender.SendToChannel(address, data);
+                    OnDataSentTo(new DataSentToEventArgs(this.address, address, data));
                 }
                 else
                 {

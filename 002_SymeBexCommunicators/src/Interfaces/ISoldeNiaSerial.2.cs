@@ -5,7 +5,7 @@ namespace SymeBex.Communicators.Interfaces
     /// <summary>
     /// Serial channel whose read and write modes can be changed while it is open.
     /// </summary>
-    public interface ISoldeNiaSerial : ISerialCommunicator, IConnectable, ICommunicator, ICommunicateSync, ICommunicateAsync, ISendAsync, IReceive, IAddressable, INotifier, INotifiable
+    public partial interface ISoldeNiaSerial : ISerialCommunicator, IConnectable, ICommunicator, ICommunicateSync, ICommunicateAsync, ISendAsync, IReceive, IAddressable, INotifier, INotifiable
     {
         ReadModes ReadMode { get; set; }
 

@@ -7,7 +7,7 @@ using SymeBex.Helpers;
 using SymeBex.Messaging.Interfaces;
 
 namespace SymeBex.Communicators.Interfaces{
-    public interface ISoldeNiaSerial : ICommunicator, ISerialCommunicator { }
+    public partial interface ISoldeNiaSerial : ICommunicator, ISerialCommunicator { }
 
 }
 
