@@ -26,13 +26,15 @@ namespace SymeBex.NorreTro.Behaviors
 
 
     /// <summary>
-    /// The wheel handler is added when the slider loads and removed when it unloads.
+    /// The wheel handler is added when the slider loads and removed when it unloads. Each change
+    /// adds another Loaded handler, so it removes the wheel handler first and adds it once.
     /// </summary>
     private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       var slider = d as Slider;
       slider.Loaded += (ss, ee) =>
       {
+        slider.PreviewMouseWheel -= Window_PreviewMouseWheel;
         slider.PreviewMouseWheel += Window_PreviewMouseWheel;
       };
       slider.Unloaded += (ss, ee) =>

@@ -400,6 +400,7 @@ namespace SymeBex.NorreTro.Controls
                     id.RaiseOVBackwardEvent(); // FIRST thing to do is to initiate fade-out of OV timeline path.
                     id.RaiseAForwardEvent(); // SECOND thing to do is to initiate fade-in of A timeline path.
                     id.OverviewGrid.SetValue(Panel.ZIndexProperty, -10); // THIRD thing to do is to put the OV timeline path behind the A timeline path.
+                    id.isIdle = false; // The A path now shows, so an idle cycle swaps below.
                 }
                 else
                 {

@@ -71,12 +71,17 @@ public partial class Logger : UserControl, INotifiable
     }
 
     /// <summary>
-    /// Null re-registers with MessageIOC. A notifier removes the logger from MessageIOC for all
-    /// types and subscribes to its Notify. The old value is not used here.
+    /// The old notifier's Notify is unsubscribed. Null re-registers with MessageIOC. A notifier
+    /// removes the logger from MessageIOC for all types and subscribes to its Notify.
     /// </summary>
     private static void NotifierChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
         Logger s = d as Logger;
+        if (e.OldValue != null)
+        {
+            (e.OldValue as INotifier).Notify -= s.ReceiveNotification;
+        }
+
         if (e.NewValue == null)
         {
             s.AddToMessageIOC();

@@ -56,10 +56,11 @@ namespace SymeBex.NorreTro.Controls
             // stored before Close, so the ShowDialog wrapper can return it.
             closeCommand = new RelayCommand<MessageBoxResult>((o) =>
             {
-                MessageClosed?.Invoke(this, Text);
                 dialogResult = o;
                 Close();
             }, false);
+            // Raised on every close, the window's own close button included.
+            Closed += (s, e) => MessageClosed?.Invoke(this, Text);
 
             // A lone Close button is the default; GetDialog replaces it.
             Buttons = new Button[]

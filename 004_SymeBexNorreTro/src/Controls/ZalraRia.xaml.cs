@@ -42,7 +42,7 @@ public partial class ZalraRia : UserControl
     public static readonly DependencyProperty MouseHoldProperty =
         DependencyProperty.Register(nameof(MouseHold), typeof(bool), typeof(ZalraRia), new PropertyMetadata(true));
 
-    private readonly Regex numMatch = new("-|\\d+");
+    private readonly Regex numMatch = new("^-?\\d*$");
     private RelayCommand decrement;
 
     private RelayCommand increment;
@@ -287,8 +287,8 @@ public partial class ZalraRia : UserControl
     }
 
     /// <summary>
-    /// The regex is not anchored, so it accepts any text that contains a digit or a minus sign
-    /// anywhere in it.
+    /// The regex is anchored, so it accepts only an optional leading minus sign followed by
+    /// digits. The typed text replaces the selection.
     /// </summary>
     private void TextBoxValue_PreviewTextInput(object sender, TextCompositionEventArgs e)
     {
@@ -298,7 +298,7 @@ public partial class ZalraRia : UserControl
             e.Handled = true;
         else
         {
-            var newText = tb.Text.Insert(tb.CaretIndex, e.Text);
+            var newText = tb.Text.Remove(tb.SelectionStart, tb.SelectionLength).Insert(tb.SelectionStart, e.Text);
 
             e.Handled = !numMatch.IsMatch(newText);
         }

@@ -58,9 +58,8 @@ namespace SymeBex.NorreTro.Controls.SoldeNiaData
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             // Input is rejected if any character falls outside the class. For example, "a b" is
-            // blocked because of the space. A '^' inside the brackets counts as an allowed
-            // character.
-            Regex regex = new Regex("[^0-9^A-Z^a-z^\\-]");
+            // blocked because of the space.
+            Regex regex = new Regex("[^0-9A-Za-z\\-]");
             MatchCollection matches = regex.Matches(e.Text);
             if (matches.Count > 0)
             {
