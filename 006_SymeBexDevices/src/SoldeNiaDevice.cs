@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
 using SymeBex.Messaging.Interfaces;
@@ -46,12 +47,12 @@ namespace SymeBex.Devices
         /// <returns>If found request was successful the contents of the xml file otherwise an error Tuple</returns>
         private ICollection<Tuple<string, int>> ParseAction(string action, int defaultWaitTime)
         {
-            // Only the command:wait form is split. "LT:1(command):15" becomes "LT:1:15", three
-            // parts, so it falls through to the default wait with command "LT".
+            // The wait follows the last colon, so "LT:1(command):15" (i.e. "LT:1:15") gives command
+            // "LT:1" with wait 15.
             var atts = action.Replace("(command)", "");
-            var waitBreakdown = atts.Split(':');
+            var waitBreakdown = Regex.Split(atts, ":(?=[^:]*$)");
             int wait;
-            // String.Split always returns at least one element, so this branch never runs.
+            // Regex.Split always returns at least one element, so this branch never runs.
             if (waitBreakdown.Length < 1)
             {
                 return new Tuple<string, int>[1] { new Tuple<string, int>("Improper embedded command usage: command:waitTime", 0) };

@@ -43,5 +43,17 @@ namespace SymeBex.Tests
                 Assert.Equal(new[] { Tuple.Create("LD", 20), Tuple.Create("GO", 100) }, chimaera.RetrieveCommand("Bright"));
             }
         }
+
+        [Fact]
+        public void RetrieveCommand_KeepsTheArgumentOfAnEmbeddedCommandWithAWait()
+        {
+            using (var folder = new TempFolder())
+            {
+                var camera = new SymeBex.Devices.Cameras.Gen2(new SymeBex.Settings.SubCXDoc(folder.File("Gen2Commands.xml",
+                    "<SoldeNia><DefaultWait>100</DefaultWait><TestingLaser seq=\"LT:1(command):15\" /></SoldeNia>")), "1CamAlpha");
+
+                Assert.Equal(new[] { Tuple.Create("LT:1", 15) }, camera.RetrieveCommand("TestingLaser"));
+            }
+        }
     }
 }
