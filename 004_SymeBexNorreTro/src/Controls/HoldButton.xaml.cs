@@ -103,7 +103,7 @@ namespace SymeBex.NorreTro.Controls
 					// Marking the event handled stops the normal click from also running the
 					// restored Command after a hold completed.
 					e.Handled = true;
-					Command = tempCommand;
+					SetCurrentValue(CommandProperty, tempCommand);
 					tempCommand = null;
 					(sender as Button).ReleaseMouseCapture();
 				}
@@ -117,9 +117,9 @@ namespace SymeBex.NorreTro.Controls
 			Reset();
 
 			// The normal Command is removed until mouse up, so releasing after a hold does not
-			// also fire it.
+			// also fire it. SetCurrentValue leaves a binding on Command in place.
 			tempCommand = Command;
-			Command = null;
+			SetCurrentValue(CommandProperty, null);
 
 			HoldCommand?.Execute(null);
 		}

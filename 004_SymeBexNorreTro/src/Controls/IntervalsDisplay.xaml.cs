@@ -340,10 +340,13 @@ namespace SymeBex.NorreTro.Controls
             // The ring fits the shorter side of the clamped draw space.
             double dia = wid > hei ? hei : wid;
 
-            // Fall back to a default diameter when the size is not set (NaN).
+            // Fall back to a default diameter when the size is not set (NaN), with a draw space of
+            // DrawSpaceAspectRatio around it, so the margins below are not NaN either.
             if (dia != dia)
             {
                 dia = 130;
+                wid = dia * DrawSpaceAspectRatio;
+                hei = dia;
             }
             d.SetValue(DiameterProperty, dia);
 
@@ -372,7 +375,7 @@ namespace SymeBex.NorreTro.Controls
             double acr = rd.TotalMilliseconds / aw.TotalMilliseconds; // Recording fraction of the action.
             double asr = sd.TotalMilliseconds / aw.TotalMilliseconds; // Stills fraction of the action.
             double asp = sp.TotalMilliseconds / aw.TotalMilliseconds; // Stills period fraction of the action.
-            double ael = el.TotalMilliseconds / nil.TotalMilliseconds; // Elapsed fraction of the cycle.
+            double ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / nil.TotalMilliseconds; // Elapsed fraction of the current cycle.
 
             // For a 500 x 300 space the shift is 200 / 1.5 ≈ 133.3 px. Left and right margins of
             // this size push the two rings apart.
@@ -463,12 +466,12 @@ namespace SymeBex.NorreTro.Controls
                 if (pa) // IF idle, place CycleCount on the overview side.
                 {
                     d.SetValue(CounterMarginProperty, fr);
-                    ael = el.TotalMilliseconds / nil.TotalMilliseconds;
+                    ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / nil.TotalMilliseconds;
                 }
                 else
                 {
                     d.SetValue(CounterMarginProperty, fl);
-                    ael = el.TotalMilliseconds / aw.TotalMilliseconds;
+                    ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / aw.TotalMilliseconds;
                 }
                 // Both ItemsControls use the one TickArcs collection, so only one may have it as
                 // its source at a time.
@@ -607,8 +610,7 @@ namespace SymeBex.NorreTro.Controls
 
             // Handle the transparent moving gray arc that displays the elapsed part of the cycle or action.
             id.CycleElapsedArc.StartAngle = 0;
-            // An elapsed share above 1, when elapsed runs past one cycle, draws beyond a full
-            // turn.
+            // The share is taken within the current cycle, so it stays below one full turn.
             id.CycleElapsedArc.EndAngle = 360 * ael;
         }
 

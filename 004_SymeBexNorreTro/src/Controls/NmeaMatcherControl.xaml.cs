@@ -13,14 +13,15 @@ namespace SymeBex.NorreTro.Controls
         }
 
         /// <summary>
-        /// Tests the Key enum name, not the typed character, so keys such as Space or OemComma
-        /// contain no excluded character and pass.
+        /// Tests the Key enum name, not the typed character, so keys such as OemComma contain no
+        /// excluded character and pass. Space, which types text without raising PreviewTextInput,
+        /// is blocked here.
         /// </summary>
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
             Regex regex = new("[^0-9^A-Z^a-z^\\-]");
 
-            if (!regex.IsMatch(e.Key.ToString()))
+            if (e.Key != Key.Space && !regex.IsMatch(e.Key.ToString()))
                 return;
 
             e.Handled = true;

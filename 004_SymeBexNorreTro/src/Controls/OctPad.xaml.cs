@@ -312,17 +312,17 @@ namespace SymeBex.NorreTro.Controls
                         activeArc = ArcRight;
                     else if (point.X >= 22.5 && point.X < 67.5)
                         activeArc = ArcDownRight;
-                    else if (point.X >= 67.5 && point.X < 111.5)
+                    else if (point.X >= 67.5 && point.X < 112.5)
                         activeArc = ArcDown;
-                    else if (point.X >= 111.5 && point.X < 157.5)
+                    else if (point.X >= 112.5 && point.X < 157.5)
                         activeArc = ArcDownLeft;
                     else if (point.X >= 157.5 && point.X < 202.5)
                         activeArc = ArcLeft;
                     else if (point.X >= 202.5 && point.X < 247.5)
                         activeArc = ArcUpLeft;
-                    else if (point.X >= 247.5 && point.X < 293.5)
+                    else if (point.X >= 247.5 && point.X < 292.5)
                         activeArc = ArcUp;
-                    else if (point.X >= 293.5 && point.X < 337.5)
+                    else if (point.X >= 292.5 && point.X < 337.5)
                         activeArc = ArcUpRight;
 
                     // Highlight brightness follows force magnitude, e.g. a full-radius drag gives

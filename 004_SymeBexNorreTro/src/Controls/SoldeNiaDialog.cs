@@ -72,6 +72,8 @@ namespace SymeBex.NorreTro.Controls
             {
                 // Runs without a null check, so it throws if Application.Current or its MainWindow
                 // is null.
+                // One static handler, taken off before it is added, so dialogs do not pile up on it.
+                Application.Current.MainWindow.StateChanged -= MainWindow_StateChanged;
                 Application.Current.MainWindow.StateChanged += MainWindow_StateChanged;
             }
             // Owner is set only after the main window has changed state once.
@@ -406,7 +408,7 @@ namespace SymeBex.NorreTro.Controls
             return closeButton;
         }
 
-        private void MainWindow_StateChanged(object sender, EventArgs e)
+        private static void MainWindow_StateChanged(object sender, EventArgs e)
         {
             mainWindowShown = true;
             // Unsubscribes after the first change, so the handler runs only once.

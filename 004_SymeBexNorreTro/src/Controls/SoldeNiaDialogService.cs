@@ -76,12 +76,15 @@ namespace SymeBex.NorreTro.Controls
         }
 
         /// <summary>
-        /// ShowInputWindow runs on the calling thread, before Invoke. Only the returned result
-        /// delegate is dispatched.
+        /// ShowInputWindow runs inside Invoke, on the dispatcher thread; the text typed there is
+        /// handed back afterwards.
         /// </summary>
         public MessageBoxResult ShowTextInputDialog(out string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
         {
-            return dispatcher.Invoke<MessageBoxResult>(ShowInputWindow(title, (int)buttons, out message));
+            string inputText = string.Empty;
+            MessageBoxResult result = dispatcher.Invoke<MessageBoxResult>(() => ShowInputWindow(title, (int)buttons, out inputText)());
+            message = inputText;
+            return result;
         }
 
         private Func<MessageBoxResult> ShowInputWindow(string title, int buttons, out string inputText)

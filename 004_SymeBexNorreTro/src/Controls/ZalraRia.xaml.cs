@@ -150,6 +150,8 @@ public partial class ZalraRia : UserControl
 
         if (updown.IsInfinity)
             updown.TextBoxValue.Text = "∞";
+        else
+            updown.TextBoxValue.Text = updown.Value.ToString(CultureInfo.CurrentCulture);
     }
 
     /// <summary>

@@ -39,6 +39,8 @@ public class SplashScreenHelper
         var uiThread = new Thread(() =>
         {
             SplashScreen = new SplashScreenView();
+            // Closing the splash ends its dispatcher, so the thread ends with it.
+            SplashScreen.Closed += (s, e) => SplashScreen.Dispatcher.BeginInvokeShutdown(System.Windows.Threading.DispatcherPriority.Background);
             SplashScreen.Show();
             System.Windows.Threading.Dispatcher.Run();
         });

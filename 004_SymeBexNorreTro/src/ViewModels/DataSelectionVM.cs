@@ -74,10 +74,12 @@ namespace SymeBex.NorreTro.ViewModels
         {
             get
             {
-                return selectCmd ?? (selectCmd = new RelayCommand<Tuple<Type, string>>(t =>
+                return selectCmd ?? (selectCmd = new RelayCommand<Tuple<Type, string>>(async t =>
                 {
                     // Each selection creates a new instance. A type that is not an ICommunicator
-                    // gives null, which clears Communicator.
+                    // gives null, which clears Communicator. The one replaced is disconnected
+                    // first, so its port or connection is not left open.
+                    if (this.Communicator!=null) await this.Communicator.DisconnectAsync();
                     var c=SimpleIoc.Default.CreateInstance(t.Item1) as ICommunicator;
                     this.Communicator=c;
                 }));

@@ -17,8 +17,9 @@ namespace SymeBex.NorreTro.ViewModels
 
         public Task ApplySettingsAsync(object clone)
         {
-            // Appends the clone's definitions without clearing the existing ones, so applying the
-            // same clone twice adds duplicates.
+            // Replaces the existing definitions with the clone's, so applying the same clone twice
+            // leaves one set.
+            this.NmeaDefinitions.Clear();
             this.NmeaDefinitions.AddRange(((NmeaDefinitionsVM)clone).NmeaDefinitions);
             return Task.CompletedTask;
         }

@@ -37,8 +37,10 @@ namespace SymeBex.NorreTro.Controls.Extenders
         /// <summary>
         /// Initializes a new instance of the <see cref="AutoRefresh" /> class.
         /// </summary>
-        public AutoRefresh()
+        /// <param name="getNewSource">Gives the current items; called on each tick.</param>
+        public AutoRefresh(Func<IEnumerable<string>> getNewSource)
         {
+            this.getNewSource = getNewSource;
             // The interval is read once, here, from RefreshTime's default of 5 seconds. Setting
             // RefreshTime later does not change the running timer.
             refreshTimer.Interval = TimeSpan.FromSeconds(RefreshTime);
@@ -71,12 +73,16 @@ namespace SymeBex.NorreTro.Controls.Extenders
         /// <param name="e">The <see cref="EventArgs" /> instance containing the event data.</param>
         private void RefreshTimer_Tick(object sender, EventArgs e)
         {
-            // A new collection is built only when ScrambledEquals reports a difference. Identical
-            // contents keep the current instance and any bindings to it.
+            // The collection is refilled only when ScrambledEquals reports a difference. It stays
+            // the same instance, so views bound to it see the new items.
             IEnumerable<string> newSource = this.getNewSource();
             if (!this.Source.ScrambledEquals(newSource))
             {
-                this.Source = new ObservableCollection<string>(newSource);
+                this.Source.Clear();
+                foreach (string item in newSource)
+                {
+                    this.Source.Add(item);
+                }
             }
         }
     }

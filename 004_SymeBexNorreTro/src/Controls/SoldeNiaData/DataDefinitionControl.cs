@@ -37,13 +37,14 @@ namespace SymeBex.NorreTro.Controls.SoldeNiaData
         }
 
         /// <summary>
-        /// The TextBox does not accept keys other than letters, digits and hyphens
+        /// The TextBox does not accept keys other than letters, digits and hyphens. Space types text
+        /// without raising PreviewTextInput, so it is blocked here.
         /// </summary>
         /// <param name="sender">The object the event applies to</param>
         /// <param name="e">The key event data</param>
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (!Regex.IsMatch(e.Key.ToString(), "[^0-9^A-Z^a-z^\\-]")) { }
+            if (e.Key != Key.Space && !Regex.IsMatch(e.Key.ToString(), "[^0-9^A-Z^a-z^\\-]")) { }
             else
             {
                 e.Handled = true;
