@@ -155,6 +155,16 @@ namespace SymeBex.Controls.Devices.Helpers
                 // Only a different communicator rewires handlers and raises CommunicatorChanged.
                 if (this.communicator != value)
                 {
+                    // The old communicator's events no longer reach the flags.
+                    if (this.communicator is IConnectable)
+                    {
+                        ((IConnectable)this.communicator).ConnectionChanged -= this.Communicator_ConnectionChanged;
+                    }
+                    if (this.communicator != null)
+                    {
+                        ((ISend)this.communicator).IsSendingChanged -= this.Communicator_IsSendingChanged;
+                    }
+
                     this.communicator = value;
                     var con = this.communicator as IConnectable;
                     // A communicator without IConnectable has no connection events, so it is

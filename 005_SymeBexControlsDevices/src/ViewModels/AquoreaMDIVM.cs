@@ -30,6 +30,8 @@ namespace SymeBex.Controls.Devices.ViewModels
         {
             MessageRouter.Instance.Add(masterAquorea);
             CreateAquoreas();
+            // The light count is saved on every add or remove, as the finalizer may never run.
+            Aquoreas.CollectionChanged += (s, e) => settings.Update("AquoreaAmountToCreate", Aquoreas.Count.ToString());
         }
 
         /// <summary>
@@ -39,7 +41,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         private Underwater.Auxiliary.Aquorea masterAquorea = new Underwater.Auxiliary.Aquorea();
 
         /// <summary>
-        /// The light count is saved when the finalizer runs, not when the window closes.
+        /// The light count, saved on every change, is saved once more if the finalizer runs.
         /// CreateAquoreas reads it back on the next start.
         /// </summary>
         ~AquoreaMDIVM()

@@ -36,10 +36,13 @@ namespace SymeBex.Controls.Devices.ViewModels
         {
             MessageRouter.Instance.Add(this.master);
             this.CreateSculpins();
+            // The count is saved on every add or remove, as the finalizer may never run.
+            this.sculpins.CollectionChanged += (s, e) => this.settings.Update("AmountToCreate", this.sculpins.Count.ToString());
         }
 
         /// <summary>
-        /// Stores how many sculpins exist so the next start recreates the same number.
+        /// Stores how many sculpins exist so the next start recreates the same number; the count
+        /// is also saved on every change.
         /// </summary>
         ~SculpinMDIVM()
         {

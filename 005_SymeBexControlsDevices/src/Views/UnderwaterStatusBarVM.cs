@@ -276,17 +276,14 @@ namespace SymeBex.Controls.Devices.Views
         {
             ConnectionStatus = communicator.Status;
             stateTimer.Enabled = e.Value;
-            // Once EnableTemp has been cleared by a missing device, later connection changes no
-            // longer touch the timer.
-            if (EnableTemp)
+            // Both timers follow the connection, and a connection enables the temperature again
+            // even where a missing device had cleared EnableTemp.
+            tempTimer.Enabled = e.Value;
+            if (e.Value)
             {
-                tempTimer.Enabled = e.Value;
-                if (e.Value)
-                {
-                    EnableTemp = true;
-                    GetState();
-                    tempTimer_Elapsed(this, null);
-                }
+                EnableTemp = true;
+                GetState();
+                tempTimer_Elapsed(this, null);
             }
 
         }
@@ -360,6 +357,11 @@ namespace SymeBex.Controls.Devices.Views
 
         private void GetState()
         {
+            // Like the temperature, the state is not asked for with no device.
+            if (SoldeNiaCore.Instance.Device == null)
+            {
+                return;
+            }
             var commands = SoldeNiaCore.Instance.Device.RetrieveCommand("GetState", "").ToList();
 
             // Waits up to 1500 for the reply to the first "GetState" command.
