@@ -56,7 +56,7 @@ namespace SymeBex.Communicators
                 return "Error";
 
             //Split by the split character to separate the method name from its arguments
-            string[] rawParams = Regex.Split(input, splitChar);
+            string[] rawParams = Regex.Split(input, Regex.Escape(splitChar));
 
             string methodName = rawParams[0];
             List<object> paramaters = new List<object>();

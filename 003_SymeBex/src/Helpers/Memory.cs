@@ -15,6 +15,8 @@ namespace SymeBex.Helpers
         /// </summary>
         public long GetFreeMemory()
         {
+            if(currentProcess != null)
+                currentProcess.Dispose();
             currentProcess = Process.GetCurrentProcess();
             long value = currentProcess.PrivateMemorySize64;
             return value / 1024;

@@ -97,10 +97,10 @@ namespace SymeBex.Settings
 
         private void timerSave_Elapsed(object sender, ElapsedEventArgs e)
         {
-            SaveXMLDoc(Name);
             // The timer repeats by default, so stopping it here means each restart gives exactly
-            // one save.
+            // one save; it stops before the save, so an edit made during the save starts it again.
             timerSave.Stop();
+            SaveXMLDoc(Name);
         }
 
         void LoadXML(String file)

@@ -126,18 +126,22 @@ namespace SymeBex.Communicators.Modules
 
         /// <summary>
         /// Starts the worker at once when it is idle, otherwise queues the batch for
-        /// worker_RunWorkerCompleted to pick up.
+        /// worker_RunWorkerCompleted to pick up; both hold the queue, so no batch is queued after
+        /// that handler has looked.
         /// </summary>
         public void SendAsync(ICollection<Tuple<string, int>> data)
         {
-            if (!worker.IsBusy)
+            lock (queue)
             {
-                IsSending = true;
-                worker.RunWorkerAsync(data);
-            }
-            else
-            {
-                queue.Enqueue(data);
+                if (!worker.IsBusy)
+                {
+                    IsSending = true;
+                    worker.RunWorkerAsync(data);
+                }
+                else
+                {
+                    queue.Enqueue(data);
+                }
             }
         }
 
@@ -187,12 +191,15 @@ namespace SymeBex.Communicators.Modules
             // between batches.
             IsSending = !queue.IsEmpty;
 
-            if (!queue.IsEmpty)
+            lock (queue)
             {
-                ICollection<Tuple<string, int>> data;
-                if (queue.TryDequeue(out data))
+                if (!queue.IsEmpty)
                 {
-                    worker.RunWorkerAsync(data);
+                    ICollection<Tuple<string, int>> data;
+                    if (queue.TryDequeue(out data))
+                    {
+                        worker.RunWorkerAsync(data);
+                    }
                 }
             }
         }
