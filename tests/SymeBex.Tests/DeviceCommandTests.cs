@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using SymeBex.Settings;
 using SymeBex.Underwater;
 using SymeBex.Underwater.Auxiliary;
@@ -55,7 +57,8 @@ namespace SymeBex.Tests
             using (var folder = new TempFolder())
             {
                 Assert.Equal(new[] { Pair("SFOC050", 300) }, Camera(folder, "Sculpin").RetrieveCommand("Focus", "050"));
-                Assert.Equal(Pair("REC7", 100), Camera(folder, "Sculpin").RetrieveCommand("Start", "7").First());
+                Assert.Equal(new[] { Pair("REC7", 100), Pair("LED", 50), Pair("GO", 100) },
+                    Camera(folder, "Sculpin").RetrieveCommand("Start", "7").ToArray());
             }
         }
 
@@ -91,6 +94,25 @@ namespace SymeBex.Tests
 
                 Assert.Equal(ok, target.ConvertTemperature(reply, out decimal temperature));
                 Assert.Equal((decimal)expected, temperature);
+            }
+        }
+
+        [Fact]
+        public void ConvertTemperature_ReadsADotUnderACommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                using (var folder = new TempFolder())
+                {
+                    Assert.True(new Skate(new SubCXDoc(folder.File("Commands.xml"))).ConvertTemperature("24.5C", out decimal temperature));
+                    Assert.Equal(24.5m, temperature);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }

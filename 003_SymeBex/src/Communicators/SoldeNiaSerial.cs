@@ -42,6 +42,7 @@ namespace SymeBex.Communicators
         private int defaultWaitTime = 1000;
         private bool isConnected = false;
         private System.Timers.Timer newLineTimer;
+        private readonly object rxSync = new object();
         #endregion
 
         public SoldeNiaSerial()
@@ -262,7 +263,8 @@ namespace SymeBex.Communicators
                     else return ("Not connected!");
 
                     // In ReadExisting mode the full waitTime always elapses before reading. In
-                    // ReadLine mode the read blocks until a line arrives or ReadTimeout expires.
+                    // ReadLine mode the read waits up to waitTime for a line; a read that times out
+                    // or fails gives an empty reply, and the handler is attached again.
                     if (ReadMode == ReadModes.ReadExisting)
                     {
                         System.Threading.Thread.Sleep(waitTime);
@@ -282,7 +284,13 @@ namespace SymeBex.Communicators
                     }
                     else
                     {
-                        rsp = serialPort.ReadLine();
+                        try
+                        {
+                            serialPort.ReadTimeout = waitTime;
+                            rsp = serialPort.ReadLine();
+                        }
+                        catch { }
+                        serialPort.ReadTimeout = SerialPort.InfiniteTimeout;
                     }
 
                     //Return external event thread.
@@ -352,15 +360,18 @@ namespace SymeBex.Communicators
                 case ReadModes.ReadExisting:
                     if (WaitForNewLine)
                     {
-                        rxData += serialPort.ReadExisting();
-                        // Only the last character is checked. For example, "OK\r\nVA" stays
-                        // buffered until a later chunk ends with \r or \n, or until the timer
-                        // fires.
-                        if (rxData[rxData.Length - 1] == '\n' || rxData[rxData.Length - 1] == '\r')
+                        lock (rxSync)
                         {
-                            rxd = rxData;
-                            rxData = string.Empty;
-                            newLineTimer.Enabled = false;
+                            rxData += serialPort.ReadExisting();
+                            // Only the last character is checked. For example, "OK\r\nVA" stays
+                            // buffered until a later chunk ends with \r or \n, or until the timer
+                            // fires. An empty buffer (nothing was pending) is left as it is.
+                            if (rxData.Length > 0 && (rxData[rxData.Length - 1] == '\n' || rxData[rxData.Length - 1] == '\r'))
+                            {
+                                rxd = rxData;
+                                rxData = string.Empty;
+                                newLineTimer.Enabled = false;
+                            }
                         }
                     }
                     else
@@ -380,9 +391,12 @@ namespace SymeBex.Communicators
         /// </summary>
         private void NewLineTimeout_Elapsed(object sender, ElapsedEventArgs e)
         {
-            OnNotify(rxData, MessageTypes.Receive);
-            rxData = "";
-            newLineTimer.Stop();
+            lock (rxSync)
+            {
+                OnNotify(rxData, MessageTypes.Receive);
+                rxData = "";
+                newLineTimer.Stop();
+            }
         }
 
         #region IDisposable members
@@ -416,12 +430,12 @@ namespace SymeBex.Communicators
             foreach (string desc in GetComPortsDesc())
             {
                 // The port name is inserted into the pattern without escaping. \b keeps "COM1"
-                // from matching "COM10". The returned value is the matched port text, not the
-                // whole caption.
+                // from matching "COM10". The returned value is the whole caption that names the
+                // port.
                 Match match = Regex.Match(desc, @"\b"+ port + @"\b");
                 if (match.Success)
                 {
-                    return match.Value;
+                    return desc;
                 }
             }
             return "";

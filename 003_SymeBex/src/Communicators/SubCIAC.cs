@@ -124,6 +124,7 @@ namespace SymeBex.Communicators
                 if (receivers.Contains(addr))
                 {
                     this.sender.SendToChannel(addr, data);
+                    OnDataSentTo(new DataSentToEventArgs(this.address, addr, data));
                 } else
                     OnNotify("Could not send data to: " + addr, MessageTypes.Information);
             } 

@@ -85,6 +85,12 @@ namespace SymeBex.Settings
             {
                 if (disposing)
                 {
+                    // An edit still waiting for the timer is saved now, not dropped with the timer.
+                    if (timerSave != null && timerSave.Enabled)
+                    {
+                        timerSave.Stop();
+                        SaveXMLDoc(Name);
+                    }
                     if(timerSave != null)
                     timerSave.Dispose();
                 }

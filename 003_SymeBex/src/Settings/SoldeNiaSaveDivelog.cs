@@ -57,9 +57,9 @@ namespace SymeBex.Settings
         /// </summary>
         public void CreateSet()
         {
-            // The new id equals the number of existing Set nodes, so ids 0, 1, 2 give 3; if ids
-            // have gaps this can match an existing set and reuse it.
-            int id = SoldeNiaNode.SelectNodes("Set").Count;
+            // The new id is one past the highest, so ids 0 and 2 give 3; it never matches an
+            // existing set.
+            int id = SoldeNiaNode.SelectNodes("Set").Cast<XmlNode>().Select(s => Convert.ToInt32(s.Attributes["id"].Value) + 1).DefaultIfEmpty(0).Max();
 
             CreateSet(id);
         }
@@ -101,8 +101,10 @@ namespace SymeBex.Settings
         public void DeleteLastSet()
         {
             // Removes whatever node is last under the root, with no check that it is a Set, and
-            // throws if the root has no children.
-            SoldeNiaNode.RemoveChild(SoldeNiaNode.LastChild);
+            // throws if the root has no children. When it was the current set, the last set left
+            // becomes current.
+            if (SoldeNiaNode.RemoveChild(SoldeNiaNode.LastChild) == currentSet)
+                CurrentSet = SoldeNiaNode.SelectSingleNode("Set[last()]");
         }
 
         /// <summary>

@@ -125,10 +125,10 @@ namespace SymeBex.Underwater
             if (commandDictionary.ContainsKey(commandName))
             {
                 var cmd = commandDictionary[commandName];
-                // Args are appended only to the first pair, and a new array is built so the cached
+                // Args are appended only to the first pair, and a new list is built so the cached
                 // entry stays unchanged. A first altCmd or seq lookup returns through here too.
                 if (args != "")
-                    cmd = new Tuple<string, int>[] { new Tuple<string, int>(cmd[0].Item1 + args, cmd[0].Item2) }; ;
+                    cmd = new Tuple<string, int>[] { new Tuple<string, int>(cmd[0].Item1 + args, cmd[0].Item2) }.Concat(cmd.Skip(1)).ToList(); ;
                 return cmd;
             }
             

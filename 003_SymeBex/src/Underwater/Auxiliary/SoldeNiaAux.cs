@@ -1,5 +1,6 @@
 using SymeBex.Settings;
 using SymeBex.Settings.Interfaces;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 namespace SymeBex.Underwater.Auxiliary
@@ -54,7 +55,7 @@ namespace SymeBex.Underwater.Auxiliary
             // Dropping the final C leaves "^\d+.\d{1}", whose unescaped dot matches any character,
             // so the match is not required to end in C.
             Match m = Regex.Match(input, RAW_REGEX.Substring(0, RAW_REGEX.Length - 1)); //take off the trailing C
-            if (m.Success && decimal.TryParse(m.Value, out temp))
+            if (m.Success && decimal.TryParse(m.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out temp))
                 return true;
 
             return false;
