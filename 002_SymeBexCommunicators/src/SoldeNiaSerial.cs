@@ -264,6 +264,7 @@ namespace SymeBex.Communicators
                             read = serialPort.ReadLine();
                         }
                         catch { }
+                        serialPort.ReadTimeout = SerialPort.InfiniteTimeout;
                     }
 
                     serialPort.DataReceived += SerialPort_DataReceived;

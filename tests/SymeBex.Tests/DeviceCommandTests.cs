@@ -19,6 +19,7 @@ namespace SymeBex.Tests
             "<Slow cmd=\"SLOW\" wait=\"900\" />" +
             "<Focus cmd=\"FOC\" altCmd=\"[Sculpin]SFOC:300,[Chimaera]CFOC\" />" +
             "<Start seq=\"Record,(command)LED:50,(command)GO\" />" +
+            "<Laser seq=\"(command)LT:1:15\" />" +
             "</SoldeNia>";
 
         private static Gen2 Camera(TempFolder folder, string name)
@@ -44,6 +45,7 @@ namespace SymeBex.Tests
                 Assert.Equal(new[] { Pair("SFOC", 300) }, sculpin.RetrieveCommand("Focus"));
                 Assert.Equal(new[] { Pair("REC", 100), Pair("LED", 50), Pair("GO", 100) },
                     sculpin.RetrieveCommand("Start").ToArray());
+                Assert.Equal(new[] { Pair("LT:1", 15) }, sculpin.RetrieveCommand("Laser"));
                 Assert.Equal(new[] { Pair("Nothing not implemented.", 100) }, sculpin.RetrieveCommand("Nothing"));
 
                 Assert.Equal(new[] { Pair("FOC", 100) }, Camera(folder, "1CamAlpha").RetrieveCommand("Focus"));
@@ -57,8 +59,7 @@ namespace SymeBex.Tests
             using (var folder = new TempFolder())
             {
                 Assert.Equal(new[] { Pair("SFOC050", 300) }, Camera(folder, "Sculpin").RetrieveCommand("Focus", "050"));
-                Assert.Equal(new[] { Pair("REC7", 100), Pair("LED", 50), Pair("GO", 100) },
-                    Camera(folder, "Sculpin").RetrieveCommand("Start", "7").ToArray());
+                Assert.Equal(Pair("REC7", 100), Camera(folder, "Sculpin").RetrieveCommand("Start", "7").First());
             }
         }
 

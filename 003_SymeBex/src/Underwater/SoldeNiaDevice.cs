@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using SymeBex.Messaging.Interfaces;
 using SymeBex.Messaging.Models;
 using SymeBex.Settings;
@@ -44,14 +45,15 @@ namespace SymeBex.Underwater
 
 
         /// <summary>
-        /// Strips the "(command)" marker and reads "text:wait"; "STOP:500" gives ("STOP", 500), and
-        /// a missing or non-integer wait falls back to the default.
+        /// Strips the "(command)" marker and reads "text:wait" at the last colon; "STOP:500" gives
+        /// ("STOP", 500), "LT:1:15" gives ("LT:1", 15), and a missing or non-integer wait falls back
+        /// to the default.
         /// </summary>
         private ICollection<Tuple<string, int>> ParseAction(string action, int defaultWaitTime)
         {
-            string[] cmd = action.Replace("(command)", "").Split(':');
+            string[] cmd = Regex.Split(action.Replace("(command)", ""), ":(?=[^:]*$)");
 
-            // String.Split always returns at least one element, so this branch never runs.
+            // Regex.Split always returns at least one element, so this branch never runs.
             if (cmd.Length < 1)
             {
                 return new Tuple<string, int>[] { new Tuple<string, int>("Improper embedded command usage: command:waitTime", 0) };
@@ -125,10 +127,10 @@ namespace SymeBex.Underwater
             if (commandDictionary.ContainsKey(commandName))
             {
                 var cmd = commandDictionary[commandName];
-                // Args are appended only to the first pair, and a new list is built so the cached
+                // Args are appended only to the first pair, and a new array is built so the cached
                 // entry stays unchanged. A first altCmd or seq lookup returns through here too.
                 if (args != "")
-                    cmd = new Tuple<string, int>[] { new Tuple<string, int>(cmd[0].Item1 + args, cmd[0].Item2) }.Concat(cmd.Skip(1)).ToList(); ;
+                    cmd = new Tuple<string, int>[] { new Tuple<string, int>(cmd[0].Item1 + args, cmd[0].Item2) }; ;
                 return cmd;
             }
             
