@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
 
@@ -17,10 +18,11 @@ namespace SymeBex.NorreTro.Converters
             var path1 = (string)values[1]; // actual port in use
 
             // The view stays hidden when no port is in use, or when the port list is non-empty and
-            // does not contain the port. An empty list shows it.
+            // does not name the port as a whole word ("COM1" is not in "COM10"). An empty list
+            // shows it.
             return string.IsNullOrEmpty(path1)
                 ? Visibility.Hidden
-                : !string.IsNullOrEmpty(path0) && path0.Contains(path1) == false ? Visibility.Hidden : Visibility.Visible;
+                : !string.IsNullOrEmpty(path0) && Regex.IsMatch(path0, @"\b" + Regex.Escape(path1) + @"\b") == false ? Visibility.Hidden : Visibility.Visible;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

@@ -46,7 +46,7 @@ namespace SymeBex.NorreTro.Controls.Extenders
             refreshTimer.Interval = TimeSpan.FromSeconds(RefreshTime);
             refreshTimer.Tick += this.RefreshTimer_Tick;
             // DispatcherTimer ticks on the dispatcher thread that created it, so the tick can
-            // replace Source without marshalling.
+            // refill Source without marshalling.
             refreshTimer.Start();
         }
 
