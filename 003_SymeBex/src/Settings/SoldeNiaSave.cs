@@ -87,10 +87,7 @@ namespace SymeBex.Settings
                 {
                     // An edit still waiting for the timer is saved now, not dropped with the timer.
                     if (timerSave != null && timerSave.Enabled)
-                    {
-                        timerSave.Stop();
-                        SaveXMLDoc(Name);
-                    }
+                        timerSave_Elapsed(timerSave, null);
                     if(timerSave != null)
                     timerSave.Dispose();
                 }
