@@ -23,11 +23,7 @@ namespace SymeBex.Messaging.Models
         /// </summary>
         public MessageBoxResult Show(string message, string title = "SoldeNia", MessageBoxButton buttons = MessageBoxButton.OK)
         {
-            MessageBoxResult result = MessageBoxResult.None;
-
-            result = MessageBox.Show(message, title, buttons);
-
-            return result;
+            return MessageBox.Show(message, title, buttons);
         }
 
         /// <summary>
