@@ -42,7 +42,7 @@ namespace SymeBex.Communicators.Modules
             asyncSender.SendingProgressChanged += new EventHandler<ProgressChangedEventArgs>(AsyncCommunicator_SendingProgressChanged);
 
             // The router holds a reference to this communicator from construction on.
-            MessageRouter.Instance.Add((INotifier)this);
+            MessageRouter.Instance.Add(this);
         }
         #endregion
 
