@@ -12,15 +12,15 @@ namespace SymeBex.Communicators
 {
     public sealed class SoldeNiaKeyboard : ISend
     {
-        private SubCXDoc s;
-        private Dictionary<Key, string> kc = new Dictionary<Key, string>();
+        private SubCXDoc shortcuts;
+        private Dictionary<Key, string> keyCommands = new Dictionary<Key, string>();
         private string append = "";
         private string prepend = "";
         private bool isSending = false;
         
         public SoldeNiaKeyboard(Window window)
         {
-            s = new SubCXDoc("Shortcuts.xml", false);
+            shortcuts = new SubCXDoc("Shortcuts.xml", false);
             window.PreviewKeyDown += Window_PreviewKeyDown;
         }
 
@@ -62,16 +62,16 @@ namespace SymeBex.Communicators
             
             string data = "";
 
-            if (!kc.ContainsKey(e.Key))
+            if (!keyCommands.ContainsKey(e.Key))
             {
-                data = s.Load<string>(e.Key.ToString(), true);
-                if (data != "") kc.Add(e.Key, data);
+                data = shortcuts.Load<string>(e.Key.ToString(), true);
+                if (data != "") keyCommands.Add(e.Key, data);
                 else { return; }
             }
             
             e.Handled = true;
 
-            Send(Prepend + kc[e.Key] + Append);
+            Send(Prepend + keyCommands[e.Key] + Append);
         }
 
         public bool Send(string data)

@@ -14,12 +14,12 @@ namespace SymeBex.Communicators
     {
         private string append = "";
         private string prepend = "";
-        private Dictionary<Key, string> kc = new Dictionary<Key, string>();
-        SubCXDoc s;
+        private Dictionary<Key, string> keyCommands = new Dictionary<Key, string>();
+        SubCXDoc shortcuts;
 
         public SoldeNiaKeyboard(Window window)
         {
-            this.s = new SubCXDoc("Shortcuts.xml", false);
+            this.shortcuts = new SubCXDoc("Shortcuts.xml", false);
             window.PreviewKeyDown += Window_PreviewKeyDown;
         }
 
@@ -71,16 +71,16 @@ namespace SymeBex.Communicators
             if (FocusManager.GetFocusedElement(sender as Window) is TextBox)
                 return;
             string startData = "";
-            if (!kc.ContainsKey(e.Key))
+            if (!keyCommands.ContainsKey(e.Key))
             {
-                startData = s.Load<string>(e.Key.ToString(), true);
+                startData = shortcuts.Load<string>(e.Key.ToString(), true);
                 if (startData != "")
-                    kc.Add(e.Key, startData);
+                    keyCommands.Add(e.Key, startData);
                 else
                     return;
             }
             e.Handled = true;
-            Send(Prepend + kc[e.Key] + Append);
+            Send(Prepend + keyCommands[e.Key] + Append);
         }
 
         public bool Send(string data)

@@ -40,7 +40,7 @@ namespace SymeBex.Communicators
         {
             if (e.Data != "")
             {
-                ((ISendAsync)communicator).SendAsync(ParseInput(e.Data));
+                communicator.SendAsync(ParseInput(e.Data));
             }
         }
 
@@ -70,7 +70,7 @@ namespace SymeBex.Communicators
         private string ExecuteMethod(string methodName, object[] args)
         {
             //Get all methods
-            MethodInfo[] m = controllingClass.GetType().GetMethods(BindingFlags.Public|BindingFlags.Instance);
+            MethodInfo[] methods = controllingClass.GetType().GetMethods(BindingFlags.Public|BindingFlags.Instance);
             
             //Default answer for the client
             string answer = "";
@@ -79,7 +79,7 @@ namespace SymeBex.Communicators
             if (methodName == "?")
             {
                 answer += "--- MethodUsage ---\nmethod:args1:args2:...\n\nAccessible Methods:\n";
-                foreach (var meth in m)
+                foreach (var meth in methods)
                 {
                     answer += "--- Method " + meth.Name + " ---\n";
                     
@@ -91,7 +91,7 @@ namespace SymeBex.Communicators
             else //If not show all methods, proceed to execute method
             {
                 //CHeck which methods have the same names, in case of overloading
-                List<MethodInfo> methodsByName = m.Where(meth => meth.Name.ToLower() == methodName.ToLower()).ToList();
+                List<MethodInfo> methodsByName = methods.Where(meth => meth.Name.ToLower() == methodName.ToLower()).ToList();
 
                 //execute
                 MethodInfo mi = null;

@@ -448,9 +448,8 @@ namespace SymeBex.Communicators
             {
                 // Lists Plug and Play devices through WMI and keeps the captions that contain
                 // "(COM". A ManagementException yields an empty list.
-                var devsList = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE Caption IS NOT NULL");
-                ManagementObjectCollection collection = devsList.Get();
-                foreach (ManagementObject obj in collection)
+                var searcher = new ManagementObjectSearcher(@"root\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE Caption IS NOT NULL");
+                foreach (ManagementObject obj in searcher.Get())
                 {
                     if (obj["Caption"].ToString().Contains("(COM"))
                     {

@@ -91,8 +91,7 @@ namespace SymeBex.Communicators
 
         private void receiver_MessageReceived(object sender, XDMessageEventArgs e)
         {
-            var receivedMessage = new DataReceivedEventArgs(this.address, e.DataGram.Message);
-            OnDataReceived(receivedMessage);
+            OnDataReceived(new DataReceivedEventArgs(this.address, e.DataGram.Message));
         }
 
         private void OnDataReceived(DataReceivedEventArgs e)

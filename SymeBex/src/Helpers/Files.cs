@@ -44,8 +44,7 @@ namespace SymeBex.Helpers
         {
             Create(fileName, "Backup");
             // The copy must come first because File.Create truncates the original to zero bytes.
-            var file = File.Create(fileName);
-            file.Close();
+            File.Create(fileName).Close();
         }
     }
 }

@@ -18,8 +18,7 @@ namespace SymeBex.Helpers
             if(currentProcess != null)
                 currentProcess.Dispose();
             currentProcess = Process.GetCurrentProcess();
-            long value = currentProcess.PrivateMemorySize64;
-            return value / 1024;
+            return currentProcess.PrivateMemorySize64 / 1024;
         }
 
         public void Dispose()

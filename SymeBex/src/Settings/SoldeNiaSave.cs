@@ -253,10 +253,10 @@ namespace SymeBex.Settings
             XmlNode newNode = xmlDoc.CreateNode(XmlNodeType.Element, "Application", null);
 
             // Create Attributes
-            XmlAttribute tmp = xmlDoc.CreateAttribute("path"); tmp.Value = path;
-            newNode.Attributes.Append(tmp);
-            XmlAttribute tmp2 = xmlDoc.CreateAttribute("amount"); tmp2.Value = amountToOpen.ToString();
-            newNode.Attributes.Append(tmp2);
+            XmlAttribute pathAttribute = xmlDoc.CreateAttribute("path"); pathAttribute.Value = path;
+            newNode.Attributes.Append(pathAttribute);
+            XmlAttribute amountAttribute = xmlDoc.CreateAttribute("amount"); amountAttribute.Value = amountToOpen.ToString();
+            newNode.Attributes.Append(amountAttribute);
 
             SoldeNiaNode.AppendChild(newNode);            
             TimedSave();
@@ -308,14 +308,14 @@ namespace SymeBex.Settings
             Dictionary<String, List<Dictionary<string, string>>> attrList = new Dictionary<string, List<Dictionary<string, string>>>();
 
             // Loop through all top nodes
-            foreach (XmlNode nodes in SoldeNiaNode.ChildNodes)
+            foreach (XmlNode topNode in SoldeNiaNode.ChildNodes)
             {
                 // Loop through this top node's child elements (text is skipped)
-                foreach (XmlNode node in nodes.SelectNodes("*"))
+                foreach (XmlNode node in topNode.SelectNodes("*"))
                 {
-                    if(!attrList.ContainsKey(nodes.Name)) attrList.Add(nodes.Name, new List<Dictionary<string, string>>());
+                    if(!attrList.ContainsKey(topNode.Name)) attrList.Add(topNode.Name, new List<Dictionary<string, string>>());
                     // Each child's own attributes are read, so same-named siblings each give theirs.
-                    attrList[nodes.Name].Add(node.Attributes.Cast<XmlAttribute>().ToDictionary(a => a.Name, a => a.Value));
+                    attrList[topNode.Name].Add(node.Attributes.Cast<XmlAttribute>().ToDictionary(a => a.Name, a => a.Value));
                 }
             }
 
@@ -472,10 +472,10 @@ namespace SymeBex.Settings
 
             // Define XML Document
             XmlDocument xmlDoc = new XmlDocument();
-            XmlNode xmlDoc_node = xmlDoc.CreateNode( XmlNodeType.XmlDeclaration, "", null);
-            XmlNode xmlDoc_headerNode = xmlDoc.CreateNode(XmlNodeType.Element, "SoldeNia", null);            
-            xmlDoc.AppendChild(xmlDoc_node);
-            xmlDoc.AppendChild(xmlDoc_headerNode);
+            XmlNode declarationNode = xmlDoc.CreateNode( XmlNodeType.XmlDeclaration, "", null);
+            XmlNode rootNode = xmlDoc.CreateNode(XmlNodeType.Element, "SoldeNia", null);            
+            xmlDoc.AppendChild(declarationNode);
+            xmlDoc.AppendChild(rootNode);
 
             // Holds the declaration and an empty root, which every other method expects; the file
             // itself is not written here.

@@ -34,7 +34,7 @@ namespace SymeBex.Underwater
 
         public static int MSToStep(int timeMS)
         {
-            return Convert.ToInt32(Math.Round((double)timeMS / MS_STEP));
+            return Convert.ToInt32(Math.Round(timeMS / MS_STEP));
         }
         #endregion
     }

@@ -164,8 +164,7 @@ namespace SymeBex.Communicators.Modules
                 // passed through unchanged so its content is kept exactly.
                 if (e.MessageType != MessageTypes.Transmit && e.MessageType != MessageTypes.Receive)
                 {
-                    NotifyEventArgs eventData = new NotifyEventArgs(e.Message + Environment.NewLine, e.MessageType);
-                    Notify(this, eventData);
+                    Notify(this, new NotifyEventArgs(e.Message + Environment.NewLine, e.MessageType));
                 }
                 else
                     Notify(this, e);
