@@ -9,45 +9,45 @@ using System.ComponentModel;
 
 namespace SymeBex.NorreTro.Controls;
 
-public partial class ZalraRia : UserControl
+public partial class NumericUpDown : UserControl
 {
     // HelpKey HelpKey DependencyProperty
     public static readonly DependencyProperty HelpKeyProperty =
-        DependencyProperty.RegisterAttached("HelpKey", typeof(string), typeof(ZalraRia), new PropertyMetadata(""));
+        DependencyProperty.RegisterAttached("HelpKey", typeof(string), typeof(NumericUpDown), new PropertyMetadata(""));
 
     // IncrementBy DependencyProperty
     public static readonly DependencyProperty IncrementByProperty =
-        DependencyProperty.Register(nameof(IncrementBy), typeof(int), typeof(ZalraRia), new PropertyMetadata(1));
+        DependencyProperty.Register(nameof(IncrementBy), typeof(int), typeof(NumericUpDown), new PropertyMetadata(1));
 
     // Value DependencyProperty
     public static readonly DependencyProperty IntValueProperty =
-        DependencyProperty.Register(nameof(Value), typeof(int), typeof(ZalraRia),
+        DependencyProperty.Register(nameof(Value), typeof(int), typeof(NumericUpDown),
             new FrameworkPropertyMetadata(0,
                 FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
                 null, CoerceValue));
 
     // IsInfinity DependencyProperty
     public static readonly DependencyProperty IsInfinityProperty =
-        DependencyProperty.Register(nameof(IsInfinity), typeof(bool), typeof(ZalraRia), new PropertyMetadata(false, InfinityChanged));
+        DependencyProperty.Register(nameof(IsInfinity), typeof(bool), typeof(NumericUpDown), new PropertyMetadata(false, InfinityChanged));
 
     // Maximum DependencyProperty
     public static readonly DependencyProperty MaxProperty =
-        DependencyProperty.Register(nameof(Max), typeof(int), typeof(ZalraRia), new PropertyMetadata(100, MaxValueChanged));
+        DependencyProperty.Register(nameof(Max), typeof(int), typeof(NumericUpDown), new PropertyMetadata(100, MaxValueChanged));
 
     // Minimum DependencyProperty
     public static readonly DependencyProperty MinProperty =
-        DependencyProperty.Register(nameof(Min), typeof(int), typeof(ZalraRia), new PropertyMetadata(0, MinValueChanged));
+        DependencyProperty.Register(nameof(Min), typeof(int), typeof(NumericUpDown), new PropertyMetadata(0, MinValueChanged));
 
     // MouseHold DependencyProperty
     public static readonly DependencyProperty MouseHoldProperty =
-        DependencyProperty.Register(nameof(MouseHold), typeof(bool), typeof(ZalraRia), new PropertyMetadata(true));
+        DependencyProperty.Register(nameof(MouseHold), typeof(bool), typeof(NumericUpDown), new PropertyMetadata(true));
 
     private readonly Regex numMatch = new("^-?\\d*$");
     private RelayCommand decrement;
 
     private RelayCommand increment;
 
-    public ZalraRia()
+    public NumericUpDown()
     {
         InitializeComponent();
 
@@ -128,7 +128,7 @@ public partial class ZalraRia : UserControl
     /// </summary>
     private static object CoerceValue(DependencyObject element, object baseValue)
     {
-        var updown = element as ZalraRia;
+        var updown = element as NumericUpDown;
 
         var newValue = (int) baseValue;
 
@@ -146,7 +146,7 @@ public partial class ZalraRia : UserControl
 
     private static void InfinityChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        var updown = d as ZalraRia;
+        var updown = d as NumericUpDown;
 
         if (updown.IsInfinity)
             updown.TextBoxValue.Text = "∞";
@@ -161,7 +161,7 @@ public partial class ZalraRia : UserControl
     /// </summary>
     private static void MaxValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        var updown = (ZalraRia) d;
+        var updown = (NumericUpDown) d;
         var newMax = (int) e.NewValue;
 
         if (newMax < updown.Min)
@@ -177,7 +177,7 @@ public partial class ZalraRia : UserControl
     /// </summary>
     private static void MinValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        var updown = (ZalraRia) d;
+        var updown = (NumericUpDown) d;
         var newMin = (int) e.NewValue;
 
         if (newMin > updown.Max)
