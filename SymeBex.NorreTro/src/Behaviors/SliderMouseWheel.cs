@@ -34,16 +34,16 @@ namespace SymeBex.NorreTro.Behaviors
       var slider = d as Slider;
       slider.Loaded += (ss, ee) =>
       {
-        slider.PreviewMouseWheel -= Window_PreviewMouseWheel;
-        slider.PreviewMouseWheel += Window_PreviewMouseWheel;
+        slider.PreviewMouseWheel -= Slider_PreviewMouseWheel;
+        slider.PreviewMouseWheel += Slider_PreviewMouseWheel;
       };
       slider.Unloaded += (ss, ee) =>
       {
-        slider.PreviewMouseWheel -= Window_PreviewMouseWheel;
+        slider.PreviewMouseWheel -= Slider_PreviewMouseWheel;
       };
     }
 
-    private static void Window_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
+    private static void Slider_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
     {
       var slider = sender as Slider;
       var value = GetValue(slider);

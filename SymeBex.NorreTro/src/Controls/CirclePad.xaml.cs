@@ -200,8 +200,7 @@ namespace SymeBex.NorreTro.Controls
             {
                 if (DragNode.IsMouseCaptured)
                 {
-                    Point newPosition = new Point(e.GetPosition(relativeTo).X, e.GetPosition(relativeTo).Y);
-                    DragPosition = newPosition;
+                    DragPosition = new Point(e.GetPosition(relativeTo).X, e.GetPosition(relativeTo).Y);
                     NodePosition = GetNodePosition();
                     // Each axis is tested on its own, so a diagonal drag raises two direction
                     // events in one move, and a move exactly at centre raises none.

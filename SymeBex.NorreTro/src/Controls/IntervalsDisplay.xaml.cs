@@ -309,7 +309,6 @@ namespace SymeBex.NorreTro.Controls
         {
             // Capture any and all properties that might affect the display.
             IntervalsDisplay id = d as IntervalsDisplay;
-            Thickness cm = (Thickness)d.GetValue(CounterMarginProperty);
             bool rv = (bool)d.GetValue(WillRecordVideoProperty);
             bool rs = (bool)d.GetValue(WillTakeStillsProperty);
             int cyc = (int)d.GetValue(CycleCountProperty);
@@ -354,28 +353,28 @@ namespace SymeBex.NorreTro.Controls
             TimeSpan aw = sr
                 ? (sd > rd ? sd : rd)
                 : rd + sd;
-            TimeSpan nil = idl + aw; // Cycle duration is idle plus action duration.
+            TimeSpan cycle = idl + aw; // Cycle duration is idle plus action duration.
 
             // Set cycle duration to arbitrary minute when cycle duration is 0...
-            if (nil == TimeSpan.Zero)
+            if (cycle == TimeSpan.Zero)
             {
-                nil = TimeSpan.FromMinutes(1);
-                idl = nil;
+                cycle = TimeSpan.FromMinutes(1);
+                idl = cycle;
             }
 
             // With 90 s idle and a 10 s action, the idle fraction is 0.9 and the idle arc starts
             // at 36°.
-            double orb = idl.TotalMilliseconds / nil.TotalMilliseconds; // Idle fraction of the cycle.
+            double orb = idl.TotalMilliseconds / cycle.TotalMilliseconds; // Idle fraction of the cycle.
             double crr = 360 * (1 - orb); // Start angle of the idle arc when the action is drawn separately.
-            double ocr = rd.TotalMilliseconds / nil.TotalMilliseconds; // Recording fraction of the cycle.
-            double osr = sd.TotalMilliseconds / nil.TotalMilliseconds; // Stills fraction of the cycle.
-            double osp = sp.TotalMilliseconds / nil.TotalMilliseconds; // Stills period fraction of the cycle.
+            double ocr = rd.TotalMilliseconds / cycle.TotalMilliseconds; // Recording fraction of the cycle.
+            double osr = sd.TotalMilliseconds / cycle.TotalMilliseconds; // Stills fraction of the cycle.
+            double osp = sp.TotalMilliseconds / cycle.TotalMilliseconds; // Stills period fraction of the cycle.
             // These are shares of the action alone, used by the 'A' ring when it is drawn on its
             // own.
             double acr = rd.TotalMilliseconds / aw.TotalMilliseconds; // Recording fraction of the action.
             double asr = sd.TotalMilliseconds / aw.TotalMilliseconds; // Stills fraction of the action.
             double asp = sp.TotalMilliseconds / aw.TotalMilliseconds; // Stills period fraction of the action.
-            double ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / nil.TotalMilliseconds; // Elapsed fraction of the current cycle.
+            double ael = (el.TotalMilliseconds % cycle.TotalMilliseconds) / cycle.TotalMilliseconds; // Elapsed fraction of the current cycle.
 
             // For a 500 x 300 space the shift is 200 / 1.5 ≈ 133.3 px. Left and right margins of
             // this size push the two rings apart.
@@ -430,7 +429,7 @@ namespace SymeBex.NorreTro.Controls
                 // The remainder of elapsed over the cycle gives the position inside the current
                 // cycle. With a 100 s cycle, a 10 s action and 215 s elapsed, the position is 15
                 // s, which is past the action, so the display is idle.
-                bool pa = (el.TotalSeconds % nil.TotalSeconds) >= aw.TotalSeconds; // Whether the current position in the cycle is past the action, i.e. idle.
+                bool pa = (el.TotalSeconds % cycle.TotalSeconds) >= aw.TotalSeconds; // Whether the current position in the cycle is past the action, i.e. idle.
                 // As with the mode switch, the grids swap only on a change between idle and
                 // action. This keeps the fades from restarting on every tick.
                 if (id.isIdle != pa)
@@ -466,12 +465,12 @@ namespace SymeBex.NorreTro.Controls
                 if (pa) // IF idle, place CycleCount on the overview side.
                 {
                     d.SetValue(CounterMarginProperty, fr);
-                    ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / nil.TotalMilliseconds;
+                    ael = (el.TotalMilliseconds % cycle.TotalMilliseconds) / cycle.TotalMilliseconds;
                 }
                 else
                 {
                     d.SetValue(CounterMarginProperty, fl);
-                    ael = (el.TotalMilliseconds % nil.TotalMilliseconds) / aw.TotalMilliseconds;
+                    ael = (el.TotalMilliseconds % cycle.TotalMilliseconds) / aw.TotalMilliseconds;
                 }
                 // Both ItemsControls use the one TickArcs collection, so only one may have it as
                 // its source at a time.
@@ -527,7 +526,6 @@ namespace SymeBex.NorreTro.Controls
             if (sr) // IF taking stills while recording, stills and recording arcs overlap from the same start.
             {
                 // Neither arc is offset when overlapping, so both start at the top together.
-                TimeSpan th = sd > rd ? sd : rd;
                 id.OVStillsArc.StartAngle = 0;
                 id.OVRecordingArc.StartAngle = 0;
                 id.OVStillsArc.EndAngle = 360 * osr;
@@ -599,7 +597,7 @@ namespace SymeBex.NorreTro.Controls
                 {
                     // The carried-over stills offset is turned into degrees of the whole cycle. A
                     // 2 s offset in a 100 s cycle gives 7.2°.
-                    double hang = st ? ((cyc * sd.TotalSeconds) % sp.TotalSeconds) / nil.TotalSeconds * 360 : 0;
+                    double hang = st ? ((cyc * sd.TotalSeconds) % sp.TotalSeconds) / cycle.TotalSeconds * 360 : 0;
                     // Tick i sits one period per step past the stills start, measured on whichever
                     // ring shows the ticks. A period share of 0.04 places ticks 14.4° apart.
                     id.TickArcs[i].StartAngle = id.drawActionSeparately ? id.AStillsArc.StartAngle - hang + (i + 1) * 360 * asp : id.OVStillsArc.StartAngle - hang + (i + 1) * 360 * osp;

@@ -280,8 +280,7 @@ namespace SymeBex.NorreTro.Controls
             {
                 if (DragNode.IsMouseCaptured)
                 {
-                    var dragPosition = new Point(e.GetPosition(relativeTo).X, e.GetPosition(relativeTo).Y);
-                    DragPosition = dragPosition;
+                    DragPosition = new Point(e.GetPosition(relativeTo).X, e.GetPosition(relativeTo).Y);
                     NodePosition = GetNodePosition();
                     // Screen Y grows downward, so negative Force.Y means up; a diagonal drag
                     // raises both a vertical and a horizontal trigger on the same move.

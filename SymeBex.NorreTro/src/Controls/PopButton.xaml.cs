@@ -200,11 +200,9 @@ namespace SymeBex.NorreTro.Controls
         {
             base.OnApplyTemplate();
 
-            var ct = Template;
-
             // Needs this control as the templated parent. Returns null if the template has no
             // element named Pop.
-            popup = (Popup)ct.FindName("Pop", this);
+            popup = (Popup)Template.FindName("Pop", this);
         }
 
         private void Button_Click(

@@ -73,7 +73,7 @@ namespace SymeBex.NorreTro.Controls
             SetValue(Value - 1);
         }
 
-        private void PreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        private void TextBlock_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
             // Math.Sign moves one step per wheel notch whatever the size of Delta; a Delta of zero
             // still raises ValueUpdated.

@@ -27,9 +27,9 @@ namespace SymeBex.NorreTro.Converters
                 if (match.Success)
                 {
                     // The last group holds the digits, so "Cam01" parses to 1 and is visible.
-                    if (int.TryParse(match.Groups.Cast<Group>().LastOrDefault().Value, out var color))
+                    if (int.TryParse(match.Groups.Cast<Group>().LastOrDefault().Value, out var number))
                     {
-                        return color == 1 ? Visibility.Visible : Visibility.Collapsed;
+                        return number == 1 ? Visibility.Visible : Visibility.Collapsed;
                     }
                 }
             }

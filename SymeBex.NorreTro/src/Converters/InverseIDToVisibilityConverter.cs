@@ -25,10 +25,10 @@ namespace SymeBex.NorreTro.Converters
                 var match = Regex.Match(value as string, IDMatchString);
                 if (match.Success)
                 {
-                    if (int.TryParse(match.Groups.Cast<Group>().LastOrDefault().Value, out var color))
+                    if (int.TryParse(match.Groups.Cast<Group>().LastOrDefault().Value, out var number))
                     {
                         // "Cam2" is visible and "Cam1" collapses.
-                        return color != 1 ? Visibility.Visible : Visibility.Collapsed;
+                        return number != 1 ? Visibility.Visible : Visibility.Collapsed;
                     }
                 }
             }

@@ -14,15 +14,15 @@ namespace SymeBex.NorreTro.Converters
             {
                 throw new ArgumentException("SerialAddressVisibilityConverter takes two and only two values. (SerialAddress first)");
             }
-            var path0 = (string)values[0]; // System.IO.Ports.SerialPort.GetPortNames()
-            var path1 = (string)values[1]; // actual port in use
+            var portNames = (string)values[0]; // System.IO.Ports.SerialPort.GetPortNames()
+            var portInUse = (string)values[1]; // actual port in use
 
             // The view stays hidden when no port is in use, or when the port list is non-empty and
             // does not name the port as a whole word ("COM1" is not in "COM10"). An empty list
             // shows it.
-            return string.IsNullOrEmpty(path1)
+            return string.IsNullOrEmpty(portInUse)
                 ? Visibility.Hidden
-                : !string.IsNullOrEmpty(path0) && Regex.IsMatch(path0, @"\b" + Regex.Escape(path1) + @"\b") == false ? Visibility.Hidden : Visibility.Visible;
+                : !string.IsNullOrEmpty(portNames) && Regex.IsMatch(portNames, @"\b" + Regex.Escape(portInUse) + @"\b") == false ? Visibility.Hidden : Visibility.Visible;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)

@@ -9,9 +9,7 @@ namespace SymeBex.NorreTro.Converters
         {
             // Null throws NullReferenceException. A relative path resolves against the current
             // directory, and the folder does not have to exist.
-            DirectoryInfo newValue = new DirectoryInfo(value.ToString());
-
-            return newValue;
+            return new DirectoryInfo(value.ToString());
         }
 
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -39,10 +39,9 @@ public class TimeSpanToIntConverter : IValueConverter
         if (!isParameterValid)
             throw new ArgumentException("Please only use: m, ms, s, h");
 
-        var ts = p == "m" ? TimeSpan.FromMinutes(i) :
+        return p == "m" ? TimeSpan.FromMinutes(i) :
             p == "ms" ? TimeSpan.FromMilliseconds(i) :
             p == "s" ? TimeSpan.FromSeconds(i) :
             TimeSpan.FromHours(i);
-        return ts;
     }
 }

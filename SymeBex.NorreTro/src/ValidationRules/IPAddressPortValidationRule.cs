@@ -38,7 +38,7 @@ namespace SymeBex.NorreTro.ValidationRules
             if (!string.IsNullOrEmpty(match.Groups[2].Value))
             {
                 // Validate the port number
-                if (!int.TryParse(match.Groups[2].Value, NumberStyles.None, CultureInfo.InvariantCulture, out var port) || port > 65535) return new ValidationResult(false, @"Invalid port number");
+                if (!int.TryParse(match.Groups[2].Value, NumberStyles.None, CultureInfo.InvariantCulture, out var port) || port > System.Net.IPEndPoint.MaxPort) return new ValidationResult(false, @"Invalid port number");
             }
 
             return new ValidationResult(System.Net.IPAddress.TryParse(match.Groups[1].Value, out _), "Not a valid IP Address");

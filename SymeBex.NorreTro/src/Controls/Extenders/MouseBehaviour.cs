@@ -68,7 +68,7 @@ namespace SymeBex.NorreTro.Controls.Extenders
         public static object GetMouseUpCommandParameter(UIElement element)
         {
             // Null when no parameter is attached or the element is null.
-            return element?.GetValue(MouseUpCommandParameterProperty) as object;
+            return element?.GetValue(MouseUpCommandParameterProperty);
         }
 
         /// <summary>

@@ -11,9 +11,9 @@ namespace SymeBex.NorreTro.Controls.Extenders
     public class ScrollToSelected : DependencyObject
     {
         /// <summary>
-        /// The scroll to bottom property
+        /// The automatic scroll property
         /// </summary>
-        public static readonly DependencyProperty ScrollToBottomProperty =
+        public static readonly DependencyProperty AutoScrollProperty =
                  DependencyProperty.RegisterAttached("AutoScroll",
                typeof(bool),
                typeof(ScrollToSelected), new PropertyMetadata(OnPropertyChanged));
@@ -27,7 +27,7 @@ namespace SymeBex.NorreTro.Controls.Extenders
         {
             // The attached property is registered as "AutoScroll", so XAML uses that name through
             // GetAutoScroll and SetAutoScroll, not the field name.
-            return (bool)obj.GetValue(ScrollToBottomProperty);
+            return (bool)obj.GetValue(AutoScrollProperty);
         }
 
         /// <summary>
@@ -39,15 +39,15 @@ namespace SymeBex.NorreTro.Controls.Extenders
         {
             // The value is stored, but the scrolling hook is attached on any change, whatever the
             // value.
-            obj.SetValue(ScrollToBottomProperty, value);
+            obj.SetValue(AutoScrollProperty, value);
         }
 
         /// <summary>
-        /// l_s the selection changed.
+        /// Handles the SelectionChanged event of the ListBox.
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="SelectionChangedEventArgs" /> instance containing the event data.</param>
-        private static void L_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private static void ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             (sender as ListBox).ScrollIntoView((sender as ListBox).SelectedItem);
         }
@@ -62,8 +62,8 @@ namespace SymeBex.NorreTro.Controls.Extenders
             // After this, every selection change scrolls the selected item into view. The handler is
             // taken off before it is added, so it runs once per change.
             ListBox lb = d as ListBox;
-            lb.SelectionChanged -= L_SelectionChanged;
-            lb.SelectionChanged += L_SelectionChanged;
+            lb.SelectionChanged -= ListBox_SelectionChanged;
+            lb.SelectionChanged += ListBox_SelectionChanged;
         }
     }
 }

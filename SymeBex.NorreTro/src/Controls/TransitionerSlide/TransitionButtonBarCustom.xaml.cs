@@ -144,7 +144,7 @@ namespace SymeBex.NorreTro.Controls.TransitionerSlide
         /// </summary>
         public object BackCmdParameter
         {
-            get => ((object)(GetValue(TransitionButtonBarCustom.BackCmdParameterProperty)));
+            get => GetValue(TransitionButtonBarCustom.BackCmdParameterProperty);
             set => this.SetValue(TransitionButtonBarCustom.BackCmdParameterProperty, value);
         }
 
@@ -211,7 +211,7 @@ namespace SymeBex.NorreTro.Controls.TransitionerSlide
         /// </summary>
         public object ForwardCmdParameter
         {
-            get => ((object)(GetValue(TransitionButtonBarCustom.ForwardCmdParameterProperty)));
+            get => GetValue(TransitionButtonBarCustom.ForwardCmdParameterProperty);
             set => this.SetValue(TransitionButtonBarCustom.ForwardCmdParameterProperty, value);
         }
 
