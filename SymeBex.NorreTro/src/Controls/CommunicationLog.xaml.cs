@@ -236,7 +236,7 @@ namespace SymeBex.NorreTro.Controls
                         {
                             // Prefix is shown only for serial addresses and always in the FBACK
                             // colour, independent of the message colour.
-                            infoText = new($"{sa.ComPort} @ {sa.BaudRate}".ToString())
+                            infoText = new($"{sa.ComPort} @ {sa.BaudRate}")
                             {
                                 Foreground = MessageTypeColor(MessageTypes.FBACK)
                             };

@@ -144,7 +144,7 @@ public partial class EventsRadial : UserControl, INotifyPropertyChanged
                    foreach (var timeline in clonedAnimation.Children)
                    {
                        ((DoubleAnimation)timeline).To = (System.Random.Shared.NextDouble() * 8) + 48;
-                       ((Timeline)timeline).Duration = TimeSpan.FromMilliseconds(newInterval - 500);
+                       timeline.Duration = TimeSpan.FromMilliseconds(newInterval - 500);
                        Storyboard.SetTarget(timeline, this.ApertureRadial);
                    }
 
@@ -284,7 +284,7 @@ public partial class EventsRadial : UserControl, INotifyPropertyChanged
 
         // Each timeline is targeted at ApertureRadial because the storyboard is begun without a
         // containing element.
-        foreach (var timeline in ((TimelineGroup)sb).Children)
+        foreach (var timeline in sb.Children)
         {
             Storyboard.SetTarget(timeline, this.ApertureRadial);
         }
@@ -308,7 +308,7 @@ public partial class EventsRadial : UserControl, INotifyPropertyChanged
 
         var sb = this.ApertureRadial.FindResource("FadeIn") as Storyboard;
 
-        foreach (var timeline in ((TimelineGroup)sb).Children)
+        foreach (var timeline in sb.Children)
         {
             Storyboard.SetTarget(timeline, this.ApertureRadial);
         }
@@ -345,17 +345,17 @@ public partial class EventsRadial : UserControl, INotifyPropertyChanged
     /// <param name="e"></param>
     private static void OnIsShownChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        if (d is not EventsRadial ApertureRadial) return;
+        if (d is not EventsRadial eventsRadial) return;
         if ((bool)e.NewValue)
         {
-            ApertureRadial.ShowRadial();
+            eventsRadial.ShowRadial();
         }
         else
         {
-            ApertureRadial.HideRadial();
-            ApertureRadial.HideList();
+            eventsRadial.HideRadial();
+            eventsRadial.HideList();
             // Empty rather than null; OnBladeClicked sets it again from the next blade click.
-            ApertureRadial.SelectedBlade = string.Empty;
+            eventsRadial.SelectedBlade = string.Empty;
         }
     }
 

@@ -184,23 +184,19 @@ public partial class Logger : UserControl, INotifiable
                 SerialAddress sa = s.Address as SerialAddress;
                 if (sa != null)
                 {
-                    var p = new Run($"{sa.ComPort} @ {sa.BaudRate}".ToString())
+                    tag = new Run($"{sa.ComPort} @ {sa.BaudRate}")
                     {
                         Foreground = MessageTypeColor(MessageTypes.Loopback),
                     };
-
-                    tag = p;
                 }
 
                 EthernetAddress ea = s.Address as EthernetAddress;
                 if (ea != null)
                 {
-                    var p = new Run($"{ea.Address} {ea.Port}".ToString())
+                    tag = new Run($"{ea.Address} {ea.Port}")
                     {
                         Foreground = MessageTypeColor(MessageTypes.Loopback),
                     };
-
-                    tag = p;
                 }
             }
             else

@@ -31,7 +31,7 @@ namespace SymeBex.NorreTro.Controls
         /// OK closes only on non-blank text; blank or whitespace-only input raises a notice and
         /// leaves the dialog open.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void OKButton_Click(object sender, RoutedEventArgs e)
         {
             if (!string.IsNullOrWhiteSpace(Output))
             {
@@ -43,7 +43,7 @@ namespace SymeBex.NorreTro.Controls
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
             DialogResult = false;
         }

@@ -55,7 +55,7 @@ namespace SymeBex.NorreTro.ViewModels
                     if (this.Communicator==null)return;
 
                     // The disconnect result is not checked and no dialog is shown.
-                    var result=await Communicator.DisconnectAsync();
+                    await Communicator.DisconnectAsync();
                 }));
             }
         }
@@ -80,8 +80,7 @@ namespace SymeBex.NorreTro.ViewModels
                     // gives null, which clears Communicator. The one replaced is disconnected
                     // first, so its port or connection is not left open.
                     if (this.Communicator!=null) await this.Communicator.DisconnectAsync();
-                    var c=SimpleIoc.Default.CreateInstance(t.Item1) as ICommunicator;
-                    this.Communicator=c;
+                    this.Communicator=SimpleIoc.Default.CreateInstance(t.Item1) as ICommunicator;
                 }));
             }
         }
