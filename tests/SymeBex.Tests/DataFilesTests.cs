@@ -12,13 +12,13 @@ using Xunit;
 namespace SymeBex.Tests
 {
     /// <summary>
-    /// The data files that ship with the program (005), read through the classes the program reads
+    /// The data files that ship with the program (SymeBex.Controls.Devices), read through the classes the program reads
     /// them with.
     /// </summary>
     public class DataFilesTests
     {
         /// <summary>
-        /// Every command name that 005's view models and views send to a Gen2 camera.
+        /// Every command name that the program's view models and views send to a Gen2 camera.
         /// </summary>
         private static readonly string[] Gen2Names =
         {
@@ -34,7 +34,7 @@ namespace SymeBex.Tests
         private static readonly string[] AquoreaNames = { "AddressDim", "Dim", "Temperature" };
 
         /// <summary>
-        /// The help keys that 005's views ask for.
+        /// The help keys that the program's views ask for.
         /// </summary>
         private static readonly string[] HelpKeys =
         {
@@ -42,7 +42,7 @@ namespace SymeBex.Tests
         };
 
         /// <summary>
-        /// A copy of one of 005's data files in the test's folder, so lookups that add entries leave
+        /// A copy of one of the program's data files in the test's folder, so lookups that add entries leave
         /// the shipped file as it is.
         /// </summary>
         internal static string Copy(TempFolder folder, string relativePath)
@@ -51,7 +51,7 @@ namespace SymeBex.Tests
             while (!File.Exists(Path.Combine(dir.FullName, "SymeBex.sln")))
                 dir = dir.Parent;
             var copy = folder.File(Path.GetFileName(relativePath));
-            File.Copy(Path.Combine(dir.FullName, "005_SymeBexControlsDevices", relativePath), copy);
+            File.Copy(Path.Combine(dir.FullName, "SymeBex.Controls.Devices", relativePath), copy);
             return copy;
         }
 

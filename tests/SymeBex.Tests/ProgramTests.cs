@@ -23,7 +23,7 @@ using Xunit;
 namespace SymeBex.Tests
 {
     /// <summary>
-    /// The program's (005) view models where no WPF type is on the path.
+    /// The program's (SymeBex.Controls.Devices) view models where no WPF type is on the path.
     /// </summary>
     public class ProgramTests
     {
