@@ -162,7 +162,7 @@ namespace SymeBex.Controls.Devices.Helpers
                     }
                     if (this.communicator != null)
                     {
-                        ((ISend)this.communicator).IsSendingChanged -= this.Communicator_IsSendingChanged;
+                        this.communicator.IsSendingChanged -= this.Communicator_IsSendingChanged;
                     }
 
                     this.communicator = value;
@@ -185,8 +185,8 @@ namespace SymeBex.Controls.Devices.Helpers
                     // Sending state belongs to the old communicator, so it is reset on every
                     // switch.
                     this.IsSending = false;
-                    ((ISend)this.communicator).IsSendingChanged -= this.Communicator_IsSendingChanged;
-                    ((ISend)this.communicator).IsSendingChanged += this.Communicator_IsSendingChanged;
+                    this.communicator.IsSendingChanged -= this.Communicator_IsSendingChanged;
+                    this.communicator.IsSendingChanged += this.Communicator_IsSendingChanged;
 
                     // Copying the delegate first guards against a handler being removed between
                     // the null check and the call.

@@ -125,7 +125,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         void CreateAquoreas()
         {
             // The loop runs "AquoreaAmountToCreate" times from settings. Zero creates no lights.
-            for (int i = 0; i < (int)settings.Load<int>("AquoreaAmountToCreate"); i++)
+            for (int i = 0; i < settings.Load<int>("AquoreaAmountToCreate"); i++)
             {
                 AddAquorea();
             }
@@ -139,11 +139,11 @@ namespace SymeBex.Controls.Devices.ViewModels
         string GetID()
         {
             var sortedAquoreas = Aquoreas.OrderBy(
-               a => int.Parse(((a as Aquorea).DataContext as AquoreaVM).Address)).ToList();
+               a => int.Parse((a.DataContext as AquoreaVM).Address)).ToList();
             string newID = sortedAquoreas.Count().ToString();
             for (int x = 0; x < sortedAquoreas.Count(); x++)
             {
-                if (x.ToString() != ((sortedAquoreas[x] as Aquorea).DataContext as AquoreaVM).Address)
+                if (x.ToString() != (sortedAquoreas[x].DataContext as AquoreaVM).Address)
                 {
                     newID = x.ToString();
                     break;

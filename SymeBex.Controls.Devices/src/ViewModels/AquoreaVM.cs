@@ -121,11 +121,11 @@ namespace SymeBex.Controls.Devices.ViewModels
                 if (this.address != value)
                 {
                     this.address = value;
-                    var tmp = this.AddressChanged;
+                    var handler = this.AddressChanged;
 
-                    if (tmp != null)
+                    if (handler != null)
                     {
-                        tmp(this, new StringChangedEventArgs(this.address));
+                        handler(this, new StringChangedEventArgs(this.address));
                     }
 
                     this.LoadSettings();
@@ -197,10 +197,10 @@ namespace SymeBex.Controls.Devices.ViewModels
                        ?? (this.removeCmd =
                            new RelayCommand(() =>
                                {
-                                   var tmp = this.Remove;
-                                   if (tmp != null)
+                                   var handler = this.Remove;
+                                   if (handler != null)
                                    {
-                                       tmp(this, EventArgs.Empty);
+                                       handler(this, EventArgs.Empty);
                                    }
                                }));
             }
@@ -220,7 +220,7 @@ namespace SymeBex.Controls.Devices.ViewModels
             {
                 var command = this.aquorea.RetrieveCommand("Temperature", this.SerialNumber).ToList();
                 decimal temp;
-                ((ICommunicateSync)SoldeNiaCore.Instance.Communicator).SendSync(command[0].Item1, command[0].Item2).ContinueWith(
+                SoldeNiaCore.Instance.Communicator.SendSync(command[0].Item1, command[0].Item2).ContinueWith(
                     t => 
                     {
 

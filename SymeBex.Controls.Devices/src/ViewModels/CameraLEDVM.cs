@@ -273,15 +273,15 @@ namespace SymeBex.Controls.Devices.ViewModels
         private void PreIllum()
         {
             // combine the base command with what is being multiplied
-            var list1 = device.RetrieveCommand("PreIllum", preIllum.ToString()).ToList();
+            var modeCmd = device.RetrieveCommand("PreIllum", preIllum.ToString()).ToList();
             // The second lookup uses the property name as its key, so the amount is added to the
             // command separately from the mode.
-            var list2 = device.RetrieveCommand(PreIllumPropertyName, preIllumAmount.ToString()).ToList();
+            var amountCmd = device.RetrieveCommand(PreIllumPropertyName, preIllumAmount.ToString()).ToList();
 
             // The text of the first command is followed by the text of the second. The combined
             // command keeps the integer of the first command only.
-            string combinedCmd = list1[0].Item1 + list2[0].Item1;
-            SendCommand(new Tuple<string, int>(combinedCmd, list1[0].Item2));
+            string combinedCmd = modeCmd[0].Item1 + amountCmd[0].Item1;
+            SendCommand(new Tuple<string, int>(combinedCmd, modeCmd[0].Item2));
         }
 
         void LoadDefaults()

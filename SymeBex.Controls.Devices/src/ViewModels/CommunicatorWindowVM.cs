@@ -120,11 +120,10 @@ namespace SymeBex.Controls.Devices.ViewModels
 
         void Communicator_Notify(object sender, NotifyEventArgs e)
         {
-            var i = sender as IAddressable;
+            var addressable = sender as IAddressable;
 
             // A sender that is not IAddressable is logged with an empty address.
-            CommunicationEventArgs ce = new CommunicationEventArgs(i != null ? i.Address : "", e.Message, e.MessageType);
-            AppendStatus(ce);
+            AppendStatus(new CommunicationEventArgs(addressable != null ? addressable.Address : "", e.Message, e.MessageType));
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace SymeBex.Controls.Devices.ViewModels
                 // limited to the range 1 to 61001.
                 if (Set(PortPropertyName, ref port, value))
                 {
-                    (communicator as IEthernetCommuncator).Port = Numbers.Validate(port, 1, 61001);
+                    communicator.Port = Numbers.Validate(port, 1, 61001);
                 }
             }
         }

@@ -80,7 +80,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         private void CreateSculpins()
         {
             // The saved count is reread on each pass of the loop.
-            for (int i=0; i < (int)this.settings.Load<int>("AmountToCreate", true); i++)
+            for (int i=0; i < this.settings.Load<int>("AmountToCreate", true); i++)
             {
                 this.AddSculpin();
             }
@@ -119,7 +119,7 @@ namespace SymeBex.Controls.Devices.ViewModels
         {
             Console.WriteLine("Creating sculpin");
             var sculpin = new Gen2("Sculpin");
-            var avm = new SculpinVM(
+            var sculpinVM = new SculpinVM(
                 sculpin, 
                 SimpleIoc.Default.GetInstance<IDialogService>(), 
                 SimpleIoc.Default.GetInstance<ISettingsService>(), 
@@ -127,20 +127,20 @@ namespace SymeBex.Controls.Devices.ViewModels
                           {
                               Address = this.GetID()
                           };
-            avm.Remove += this.avm_Remove;
+            sculpinVM.Remove += this.sculpinVM_Remove;
             MessageRouter.Instance.Add(sculpin);
             // The view model is routed before the view is added, so messages reach it as soon as
             // it is shown.
-            this.Sculpins.Add(new SculpinMini { DataContext = avm });
+            this.Sculpins.Add(new SculpinMini { DataContext = sculpinVM });
         }
 
-        private void avm_Remove(object sender, EventArgs e)
+        private void sculpinVM_Remove(object sender, EventArgs e)
         {
             // Unregisters routing and the handler, then removes the view whose DataContext is the
             // sender; First throws if none matches.
             var vm = sender as SculpinVM;
             MessageRouter.Instance.Remove(vm.Sculpin);
-            (sender as SculpinVM).Remove -= this.avm_Remove;
+            (sender as SculpinVM).Remove -= this.sculpinVM_Remove;
             this.Sculpins.Remove(this.Sculpins.First(mini => mini.DataContext == sender));
             vm.Dispose();
         }

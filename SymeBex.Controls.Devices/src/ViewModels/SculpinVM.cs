@@ -127,8 +127,8 @@ namespace SymeBex.Controls.Devices.ViewModels
             {
                 return downCmd ?? (downCmd = new Command.RelayCommand(() =>
                     {
-                        var left = device.RetrieveCommand("Down", "").ToList();
-                        SendAddressed(left);
+                        var down = device.RetrieveCommand("Down", "").ToList();
+                        SendAddressed(down);
                     }));
             }
         }
@@ -183,7 +183,7 @@ namespace SymeBex.Controls.Devices.ViewModels
                 // The command is built from the serial number, and only its first entry is sent.
                 var tData = device.RetrieveCommand(SculpinVM.TemperaturePropertyName, SerialNumber).ToList();
 
-                ((ICommunicateSync)SoldeNiaCore.Instance.Communicator).SendSync(tData[0].Item1, tData[0].Item2)
+                SoldeNiaCore.Instance.Communicator.SendSync(tData[0].Item1, tData[0].Item2)
                     .ContinueWith(t =>
                     {
                         // The continuation runs on a worker thread; Temperature is set only when
@@ -201,14 +201,14 @@ namespace SymeBex.Controls.Devices.ViewModels
         /// </summary>
         private void SendAddressed(IList<Tuple<string, int>> cmd)
         {
-            List<Tuple<string, int>> addCmd = device.RetrieveCommand("Address", "").ToList();
+            List<Tuple<string, int>> addressCmd = device.RetrieveCommand("Address", "").ToList();
 
-            ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync(cmd[0].Item1 + addCmd[0].Item1 + SerialNumber, cmd[0].Item2);
+            SoldeNiaCore.Instance.Communicator.SendAsync(cmd[0].Item1 + addressCmd[0].Item1 + SerialNumber, cmd[0].Item2);
         }
 
         private void LoadSettings()
         {
-            SerialNumber = (string)settings.Load<string>(SerialNumberPropertyName + this.Address, true);
+            SerialNumber = settings.Load<string>(SerialNumberPropertyName + this.Address, true);
         }
 
         protected override void Dispose(bool disposing)

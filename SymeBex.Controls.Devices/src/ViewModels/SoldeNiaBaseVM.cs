@@ -151,7 +151,7 @@ namespace SymeBex.Controls.Devices.ViewModels
             // Commands are dropped silently while disconnected.
             if (SoldeNiaCore.Instance.IsConnected)
             {
-                ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync(commands);
+                SoldeNiaCore.Instance.Communicator.SendAsync(commands);
             }
         }
 

@@ -68,7 +68,7 @@ namespace SymeBex.Controls.Devices.Views
         {
             if(e.Key == Key.Return)
             {
-                    ((ISendAsync)SoldeNiaCore.Instance.Communicator).SendAsync((sender as TextBox).Text.ToLiteral());
+                    SoldeNiaCore.Instance.Communicator.SendAsync((sender as TextBox).Text.ToLiteral());
             }
         }
     }

@@ -331,7 +331,7 @@ namespace SymeBex.Controls.Devices.Views
             // Only the first command returned for "Temperature" is sent. An empty result throws
             // here.
             var Results = SoldeNiaCore.Instance.Device.RetrieveCommand(TemperaturePropertyName, "").ToList();
-            ((ICommunicateSync)SoldeNiaCore.Instance.Communicator).SendSync(Results[0].Item1, Results[0].Item2).ContinueWith(t =>
+            SoldeNiaCore.Instance.Communicator.SendSync(Results[0].Item1, Results[0].Item2).ContinueWith(t =>
             {
                 decimal temp = 0;
                 // The continuation runs on a thread-pool thread, so the display update is
@@ -365,15 +365,14 @@ namespace SymeBex.Controls.Devices.Views
             var commands = SoldeNiaCore.Instance.Device.RetrieveCommand("GetState", "").ToList();
 
             // Waits up to 1500 for the reply to the first "GetState" command.
-            var task = ((ICommunicateSync)SoldeNiaCore.Instance.Communicator).SendSync(commands[0].Item1, 1500);
+            var task = SoldeNiaCore.Instance.Communicator.SendSync(commands[0].Item1, 1500);
 
 
             // Runs on the default scheduler, as GetState is also called from the state timer's
             // thread; ParseState's setters go to the UI thread themselves.
             task.ContinueWith(t =>
             {
-                var state = t.Result;
-                ParseState(state);
+                ParseState(t.Result);
 
             });
         }
@@ -388,10 +387,10 @@ namespace SymeBex.Controls.Devices.Views
             if (string.IsNullOrWhiteSpace(state)) return;
             // Takes the first "Status:" token up to whitespace. For example, "Status:rec ok" gives
             // Status "REC".
-            var yayMatch = Regex.Match(state, @"Status:[^\s]+");
-            if (yayMatch.Success)
+            var statusMatch = Regex.Match(state, @"Status:[^\s]+");
+            if (statusMatch.Success)
             {
-                Status = yayMatch.Value.ToUpper().Replace("STATUS:", "");
+                Status = statusMatch.Value.ToUpper().Replace("STATUS:", "");
                 CameraState = StateConverter.Convert(Status);
                 // The state is converted a second time for the notification, which carries the
                 // same value as CameraState.
