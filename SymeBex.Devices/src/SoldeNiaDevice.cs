@@ -125,19 +125,19 @@ namespace SymeBex.Devices
         /// </summary>
         private ICollection<Tuple<string, int>> ParseSequence(string[] sequence, int defaultWaitTime)
         {
-            List<Tuple<string, int>> myArgs = new List<Tuple<string, int>>();
+            List<Tuple<string, int>> commands = new List<Tuple<string, int>>();
             foreach (var s in sequence)
             {
                 if (!s.Contains("(command)"))
                 {
-                    myArgs.AddRange(RetrieveCommand(s));
+                    commands.AddRange(RetrieveCommand(s));
                 }
                 else
                 {
-                    myArgs.AddRange(ParseAction(s, defaultWaitTime));
+                    commands.AddRange(ParseAction(s, defaultWaitTime));
                 }
             }
-            return myArgs;
+            return commands;
         }
 
 
@@ -156,8 +156,6 @@ namespace SymeBex.Devices
         /// </summary>
         public ICollection<Tuple<string, int>> RetrieveCommand(string commandName, string args = "")
         {
-            List<Tuple<string, int>> cmdSequence = new List<Tuple<string, int>>();
-
             // A cached entry is returned as the stored list itself, so callers that modify the
             // result change the cache.
             if (commandDictionary.ContainsKey(commandName))
