@@ -219,12 +219,11 @@ namespace SymeBex.Controls.Devices.ViewModels
             else
                 cmd = device.RetrieveCommand(command, "");
 
-            // RetrieveCommand may return a single (text, int) pair or a collection of them; the
-            // communicator must also implement ISendAsync or the cast throws.
+            // RetrieveCommand may return a single (text, int) pair or a collection of them.
             if (cmd is Tuple<string, int>)
-                ((ISendAsync)communicator).SendAsync((cmd as Tuple<string, int>));
+                communicator.SendAsync((cmd as Tuple<string, int>));
             else
-                ((ISendAsync)communicator).SendAsync(cmd as ICollection<Tuple<string, int>>);
+                communicator.SendAsync(cmd as ICollection<Tuple<string, int>>);
         }
 
         void repeatTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
